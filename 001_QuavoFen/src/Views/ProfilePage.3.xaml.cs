@@ -1,0 +1,142 @@
+using DLToolkit.Forms.Controls;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace QuavoFen.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ProfilePage : ContentPage
+    {
+
+        public ProfilePage()
+        {
+            InitializeComponent();
+            
+        }
+
+        private sealed partial class CommentTemplate
+        {
+            /// <summary>
+            /// Called once per list row, so every review gets its own set of views.
+            /// </summary>
+            internal object LoadDataTemplate()
+            {
+                var restaurantImage = new Image {
+                    WidthRequest = 100,
+                    HeightRequest = 100,
+                    Aspect = Aspect.AspectFit,
+                };
+                // String paths are resolved at runtime; a misspelled property name leaves the view
+                // empty instead of raising an error.
+                restaurantImage.SetBinding(Image.SourceProperty, "FotoRestaurant");
+
+                var restaurantLabel = new Label {
+                    FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
+                    FontAttributes = (FontAttributes)new FontAttributesConverter().ConvertFromInvariantString("Bold"),
+                    TextColor = (Color)(Application.Current.Resources["colorTitle"]),
+                    HorizontalOptions = LayoutOptions.CenterAndExpand,
+                    Margin = new Thickness(5, 5, 5, 5),
+                };
+                restaurantLabel.SetBinding(Label.TextProperty, "NombreRestaurant");
+
+                var titleLabel = new Label {
+                    FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
+                    TextColor = (Color)(Application.Current.Resources["primaryColor"]),
+                    HorizontalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Center"),
+                };
+                titleLabel.SetBinding(Label.TextProperty, "TituloComentario");
+
+                // One StarTemplate instance serves every star cell, and its LoadDataTemplate
+                // builds each cell.
+                var starTemplate = new StarTemplate();
+                // Five columns lay out one rating row; a StarsRanking with more than five items
+                // wraps onto additional rows.
+                FlowListView _tags2 = new FlowListView {
+                    StyleId = @"StarsList",
+                    SeparatorVisibility = SeparatorVisibility.Default,
+                    HasUnevenRows = true,
+                    FlowColumnCount = 5,
+                    HorizontalOptions = LayoutOptions.CenterAndExpand,
+                    VerticalOptions = LayoutOptions.FillAndExpand,
+                    FlowColumnTemplate = new DataTemplate(starTemplate.LoadDataTemplate),
+                };
+                _tags2.SetBinding(FlowListView.FlowItemTappedCommandProperty, "ItemTappedCommand");
+                _tags2.SetBinding(FlowListView.FlowLastTappedItemProperty, "LastTappedItem");
+                // Bindings here resolve against the review item, so StarsRanking,
+                // ItemTappedCommand and LastTappedItem must be properties of each review, not of
+                // the page.
+                _tags2.SetBinding(FlowListView.FlowItemsSourceProperty, "StarsRanking");
+                // No row is set, so the star list sits in row 0, the 10-unit row.
+                Grid.SetColumn(_tags2, 1);
+
+                var dateLabel = new Label {
+                    FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label)),
+                    TextColor = (Color)(Application.Current.Resources["colorDescription"]),
+                    HorizontalOptions = LayoutOptions.Center,
+                };
+                dateLabel.SetBinding(Label.TextProperty, "FechaOpinion");
+                Grid.SetColumn(dateLabel, 1);
+                Grid.SetRow(dateLabel, 1);
+
+                // Three equal star columns with content only in column 1 keep the stars and date
+                // in the middle third; rows are fixed at 10 and 15 units regardless of content.
+                var starsGrid = new Grid {
+                    ColumnDefinitions = {
+                        new ColumnDefinition { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("*") },
+                        new ColumnDefinition { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("*") },
+                        new ColumnDefinition { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("*") },
+                    },
+                    RowDefinitions = {
+                        new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("10") },
+                        new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("15") },
+                    },
+                };
+                starsGrid.Children.Add(_tags2);
+                starsGrid.Children.Add(dateLabel);
+
+                var _stack9 = new StackLayout {
+                    Children = {
+                        restaurantImage,
+                        restaurantLabel,
+                        titleLabel,
+                        new StackLayout { Children = { starsGrid } },
+                    },
+                };
+
+                var commentLabel = new Label {
+                    FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
+                    TextColor = Color.Black,
+                    HorizontalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Center"),
+                };
+                commentLabel.SetBinding(Label.TextProperty, "Comentario");
+
+                var commentImage = new Image {
+                    Aspect = Aspect.AspectFit,
+                    HorizontalOptions = LayoutOptions.CenterAndExpand,
+                };
+                // OneTime reads Foto only when the binding context is first applied, so later
+                // changes to that property do not update the image.
+                commentImage.SetBinding(Image.SourceProperty, new Binding("Foto", BindingMode.OneTime));
+
+                var _stackcommon = new StackLayout {
+                    Children = {
+                        _stack9,
+                        new StackLayout {
+                            Children = { commentLabel, commentImage },
+                            Padding = new Thickness(5, 5, 5, 5),
+                        },
+                    },
+                    BackgroundColor = Color.White,
+                    Padding = new Thickness(5, 5, 5, 5),
+                };
+
+                return new Grid {
+                    VerticalOptions = LayoutOptions.FillAndExpand,
+                    ColumnDefinitions = { new ColumnDefinition { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("*") } },
+                    RowDefinitions = { new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("*") } },
+                    Children = { _stackcommon },
+                };
+            }
+        }
+    }
+}
