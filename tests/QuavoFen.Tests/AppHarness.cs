@@ -1,0 +1,72 @@
+extern alias api;
+
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using Android.Device;
+using Microsoft.AspNetCore.Builder;
+using Newtonsoft.Json;
+using Plugin.Settings;
+using api::QuavoFen.Api;
+using QuavoFen.Droid;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace QuavoFen.Tests
+{
+    /// <summary>
+    /// One run of the app as a phone runs it: a freshly seeded API stand-in on a free loopback
+    /// port, a new preferences file, and the launcher activity started on the device stand-in.
+    /// </summary>
+    public sealed class AppHarness : IDisposable
+    {
+        private static readonly HttpClient http = new HttpClient();
+        private readonly WebApplication api;
+        private readonly string settingsFile;
+
+        public string Api { get; }
+        public Phone Phone { get; }
+
+        private AppHarness((string Key, string Value)[] settings)
+        {
+            api = ApiServer.Start("http://127.0.0.1:0");
+            Api = ApiServer.UrlOf(api);
+            Environment.SetEnvironmentVariable("QUAVOFEN_API_URL", Api);
+            settingsFile = Path.Combine(Path.GetTempPath(), "quavofen-tests", Guid.NewGuid() + ".json");
+            Directory.CreateDirectory(Path.GetDirectoryName(settingsFile));
+            File.WriteAllText(settingsFile, JsonConvert.SerializeObject(settings.ToDictionary(s => s.Key, s => s.Value)));
+            Environment.SetEnvironmentVariable("QUAVOFEN_SETTINGS", settingsFile);
+            Phone = Phone.Start(new MainActivity());
+        }
+
+        /// <summary>
+        /// Starts the app with these preferences already saved on the device.
+        /// </summary>
+        public static AppHarness Start(params (string Key, string Value)[] settings)
+        {
+            return new AppHarness(settings);
+        }
+
+        /// <summary>
+        /// Reads the server's state: GET {api}api/{path}.
+        /// </summary>
+        public T Get<T>(string path)
+        {
+            return JsonConvert.DeserializeObject<T>(http.GetStringAsync(Api + "api/" + path).GetAwaiter().GetResult());
+        }
+
+        public string Setting(string key)
+        {
+            return CrossSettings.Current.GetValueOrDefault(key, string.Empty);
+        }
+
+        public void Dispose()
+        {
+            api.StopAsync().GetAwaiter().GetResult();
+            api.DisposeAsync().AsTask().GetAwaiter().GetResult();
+            File.Delete(settingsFile);
+        }
+    }
+}
