@@ -3,9 +3,10 @@ namespace QuavoFen.Helper
     public class ApiURL
     {
         /// <summary>
-        /// Ends with a slash; callers that add a leading slash get a double slash.
+        /// Ends with a slash; callers that add a leading slash get a double slash. The setting
+        /// QUAVOFEN_API_URL points it at another server.
         /// </summary>
-        string url = "https://api.recommender.example/";
+        string url = System.Environment.GetEnvironmentVariable("QUAVOFEN_API_URL") ?? "https://api.recommender.example/";
 
         
         public string GetApiURL()

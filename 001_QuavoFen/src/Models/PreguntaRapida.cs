@@ -1,0 +1,32 @@
+using QuavoFen.ViewModels;
+
+namespace QuavoFen.Models
+{
+    /// <summary>
+    /// A quick question to a business and its answer.
+    /// </summary>
+    public class PreguntaRapida : BaseViewModel
+    {
+        public string idPregunta { get; set; }
+        public string idCliente { get; set; }
+        public string idEmpresa { get; set; }
+        public string clienteFoto { get; set; }
+        public string clienteNombre { get; set; }
+        public string pregunta { get; set; }
+        public string fechaPublicacion { get; set; }
+        public string fechaRespuesta { get; set; }
+
+        string textoRespuesta;
+        public string respuesta { get { return textoRespuesta; } set { SetValue(ref textoRespuesta, value); } }
+        string reply;
+        public string Reply { get { return reply; } set { SetValue(ref reply, value); } }
+        bool showEntry;
+        public bool ShowEntry { get { return showEntry; } set { SetValue(ref showEntry, value); } }
+        bool showAnwser;
+        public bool ShowAnwser { get { return showAnwser; } set { SetValue(ref showAnwser, value); } }
+        bool isRunning;
+        public bool IsRunning { get { return isRunning; } set { SetValue(ref isRunning, value); } }
+        bool isEnabled;
+        public bool IsEnabled { get { return isEnabled; } set { SetValue(ref isEnabled, value); } }
+    }
+}
