@@ -3,7 +3,6 @@ using QuavoFen.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System;
-using QuavoFen.Repository;
 using System.Diagnostics.CodeAnalysis;
 using QuavoFen.Services;
 

@@ -1,4 +1,3 @@
-using QuavoFen.Model;
 using QuavoFen.Views;
 using Newtonsoft.Json;
 using QuavoFen.Services;

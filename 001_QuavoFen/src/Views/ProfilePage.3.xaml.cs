@@ -1,21 +1,20 @@
 using DLToolkit.Forms.Controls;
+using QuavoFen.MarkUpExtention;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace QuavoFen.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProfilePage : ContentPage
     {
-
-        public ProfilePage()
+        /// <summary>
+        /// Builds the review cards of RecommenderList; parentValues and root keep the page's
+        /// template, list, layouts and page at hand.
+        /// </summary>
+        private sealed class OpinionTemplate
         {
-            InitializeComponent();
-            
-        }
+            internal object[] parentValues;
+            internal ProfilePage root;
 
-        private sealed partial class CommentTemplate
-        {
             /// <summary>
             /// Called once per list row, so every review gets its own set of views.
             /// </summary>
@@ -136,6 +135,29 @@ namespace QuavoFen.Views
                     RowDefinitions = { new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("*") } },
                     Children = { _stackcommon },
                 };
+            }
+        }
+
+        /// <summary>
+        /// Builds one star of a review's rating row.
+        /// </summary>
+        private sealed class StarTemplate
+        {
+            internal object LoadDataTemplate()
+            {
+                ColumnDefinition Col1 = new ColumnDefinition { Width = new GridLength(10, GridUnitType.Star) };
+                RowDefinition Row1 = new RowDefinition { Height = new GridLength(10, GridUnitType.Star) };
+                Image img = new Image
+                {
+                    Source = (ImageSource)new EmbeddedImage() { ResourceId = "QuavoFen.Images.star.png" }.ProvideValue(null),
+                    HorizontalOptions = LayoutOptions.CenterAndExpand,
+                    Aspect = Aspect.AspectFit,
+                };
+                Grid gd = new Grid();
+                gd.ColumnDefinitions.Add(Col1);
+                gd.RowDefinitions.Add(Row1);
+                gd.Children.Add(img);
+                return gd;
             }
         }
     }

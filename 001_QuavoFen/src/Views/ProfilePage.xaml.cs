@@ -13,6 +13,13 @@ namespace QuavoFen.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProfilePage : ContentPage
     {
+        private ContentPage ProfileName;
+        private Label RecommenderId;
+        private Label TotalOpinionsReload;
+        private Label TotalFotosReload;
+        private Label NombreRecommender;
+        private FlowListView RecommenderList;
+
         public ProfilePage()
         {
             InitializeComponent();

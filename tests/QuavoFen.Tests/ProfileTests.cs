@@ -1,0 +1,139 @@
+using System;
+using System.IO;
+using QuavoFen.Models;
+using Xunit;
+
+namespace QuavoFen.Tests
+{
+    /// <summary>
+    /// Issue 6: a recommender's profile, following, the follower lists and editing my profile.
+    /// </summary>
+    public class ProfileTests
+    {
+        static AppHarness SignedIn(string email, string password)
+        {
+            return AppHarness.Start(("StoreUserEmail", email), ("StoreUserPassword", password));
+        }
+
+        static void Tap(AppHarness app, string text)
+        {
+            app.Phone.Do("tap " + app.Phone.Find(text));
+        }
+
+        /// <summary>
+        /// Opens a recommender's profile from the search, the way a user finds someone.
+        /// </summary>
+        static void OpenProfile(AppHarness app, string name)
+        {
+            Tap(app, "Buscar");
+            app.Phone.Do("type " + app.Phone.Find("Restaurant o recommender") + " " + name);
+            Tap(app, "| " + name);
+        }
+
+        [Fact]
+        public void ReviewerPhotoOpensProfileWithPagedReviews()
+        {
+            using var app = SignedIn("bruno@correo.mx", "Bruno123");
+
+            Tap(app, "img/ana.jpg");
+
+            string screen = app.Phone.Screen;
+            Assert.StartsWith("== Ana Martínez ==", screen);
+            Assert.Contains("Coyoacán, Ciudad de México", screen);
+            Assert.Contains("El mejor mole de Coyoacán", screen);
+            Assert.DoesNotContain("Buen desayuno", screen);
+
+            Tap(app, "Ver más opiniones");
+
+            Assert.Contains("Buen desayuno", app.Phone.Screen);
+            Assert.DoesNotContain("Ver más opiniones", app.Phone.Screen);
+        }
+
+        [Fact]
+        public void FollowThenUnfollow()
+        {
+            using var app = SignedIn("ana@correo.mx", "Ana12345");
+            OpenProfile(app, "Diego Ruiz");
+
+            Tap(app, "Seguir");
+
+            Assert.True(app.Get<bool>("cliente/isFollowing/cli-ana/cli-diego"));
+            Assert.Contains("(icon) Siguiendo", app.Phone.Screen);
+            Assert.Equal("1", app.Get<Recommender>("clienteExterno/getRecommender/cli-diego").TotalFollowing);
+
+            Tap(app, "Siguiendo");
+
+            Assert.False(app.Get<bool>("cliente/isFollowing/cli-ana/cli-diego"));
+            Assert.Contains("(icon) Seguir", app.Phone.Screen);
+        }
+
+        [Fact]
+        public void FollowersListOpensProfileAndItsFollowing()
+        {
+            using var app = SignedIn("ana@correo.mx", "Ana12345");
+
+            Tap(app, "Seguidores");
+
+            Assert.StartsWith("== Seguidores ==", app.Phone.Screen);
+            Assert.Contains("Bruno Sánchez", app.Phone.Screen);
+            Tap(app, "Carla Gómez");
+            Assert.StartsWith("== Carla Gómez ==", app.Phone.Screen);
+
+            Tap(app, "(icon) Seguidos");
+
+            Assert.StartsWith("== Siguiendo ==", app.Phone.Screen);
+            Assert.Contains("Ana Martínez", app.Phone.Screen);
+        }
+
+        [Fact]
+        public void NoFollowersShowsEmptyState()
+        {
+            using var app = SignedIn("ana@correo.mx", "Ana12345");
+            OpenProfile(app, "Diego Ruiz");
+
+            Tap(app, "(icon) Seguidores");
+
+            Assert.Contains("No tienes recommenders en tu lista", app.Phone.Screen);
+        }
+
+        [Fact]
+        public void EditProfileStoresEverythingAndRefusesEmptyName()
+        {
+            using var app = SignedIn("ana@correo.mx", "Ana12345");
+            string photo = Path.GetTempFileName();
+            File.WriteAllBytes(photo, new byte[] { 1, 2, 3 });
+            Environment.SetEnvironmentVariable("QUAVOFEN_FILES", Path.Combine(Path.GetTempPath(), "quavofen-tests", "files"));
+            Tap(app, "Editar perfil");
+
+            app.Phone.Do("type " + app.Phone.Find("entry: Ana Martínez") + " ");
+            Tap(app, "Aceptar");
+            Assert.Contains("Debes de escribir tu nombre", app.Phone.Screen);
+            app.Phone.Do("Aceptar");
+
+            app.Phone.Do("type 2 Ana María");
+            app.Phone.Do("pick " + app.Phone.Find("(0) Si") + " 0");
+            Assert.DoesNotContain("Fecha de boda", app.Phone.Screen);
+            Tap(app, "image:");
+            app.Phone.Do("photo " + photo);
+            Tap(app, "toca aqui");
+            Tap(app, "Jalisco");
+            Tap(app, "Zapopan");
+            Assert.Contains("Estado: Jalisco | Municipio: Zapopan", app.Phone.Screen);
+            Tap(app, "Aceptar");
+            app.Phone.Do("Aceptar");
+
+            var stored = app.Get<Recommender>("clienteExterno/getRecommender/cli-ana");
+            Assert.Equal("Ana María", stored.Nombre);
+            Assert.Equal("Si", stored.Soltero);
+            Assert.Equal(1402, stored.Municipio);
+            Assert.EndsWith(".jpg", stored.FotoPerfil);
+            Assert.StartsWith("== Inicio ==", app.Phone.Screen);
+            Assert.Contains("Ana María este es tu resumen", app.Phone.Screen);
+            Assert.Contains("image: " + stored.FotoPerfil, app.Phone.Screen);
+
+            Tap(app, "Editar perfil");
+            Tap(app, "Volver");
+            Assert.StartsWith("== Inicio ==", app.Phone.Screen);
+        }
+    }
+}
