@@ -180,8 +180,10 @@ namespace QuavoFen.Api
                 {
                     return Results.NotFound();
                 }
-                n.Vista = true;
-                n.ColorNoti = Store.ColorNoti(true);
+                // The app reads Vista true as "still to be seen" (highlighted, exclamation icon) and
+                // calls this route for those: seeing it clears the flag.
+                n.Vista = false;
+                n.ColorNoti = Store.ColorNoti(false);
                 return Http.Json(true);
             }));
             api.MapGet("/notificacion/getNotiDisplay/{idNotificacion}", (string idNotificacion) => s.Run(() =>

@@ -335,7 +335,8 @@ namespace QuavoFen.Api
         }
 
         /// <summary>
-        /// Stores a new, unseen notification for a recommender or a restaurant (idReceptor).
+        /// Stores a new notification, still to be seen (Vista true, as the app reads it), for a
+        /// recommender or a restaurant (idReceptor).
         /// Types: 0 new follower, 1 opinion answered (for a restaurant: new opinion), 2 quick question
         /// (answered / new), 3 suggestion (answered / new), 4 promotion, 5 level or points,
         /// 6 visit, 7 opinion by someone followed. idTipo names the thing it refers to.
@@ -354,8 +355,8 @@ namespace QuavoFen.Api
                 FotoPerfil = fotoPerfil,
                 fechaNotificacion = now,
                 FechaTexto = FechaTexto(now),
-                Vista = false,
-                ColorNoti = ColorNoti(false)
+                Vista = true,
+                ColorNoti = ColorNoti(true)
             });
         }
 

@@ -1,21 +1,18 @@
 using System;
 using DLToolkit.Forms.Controls;
 using QuavoFen.MarkUpExtention;
-using QuavoFen.View;
-using QuavoFen.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 
 namespace QuavoFen.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LandingPage : ContentPage
     {
-        public LandingPage()
-        {
-            InitializeComponent();
-        }
+        private StackLayout ListCategories;
+        private FlowListView MyBestList;
+        private FlowListView SeguidosList;
+        private Button mail;
 
         /// <summary>
         /// Builds the whole page in code; the page binds to the locator's Main, while the root
@@ -229,6 +226,15 @@ namespace QuavoFen.Views
             mailButton.Clicked += mail_Clicked;
             contactStack.Children.Add(mailButton);
 
+            var smsButton = new Button
+            {
+                Text = "Envianos un SMS",
+                BackgroundColor = Resource("primaryColor"),
+                TextColor = Color.White
+            };
+            smsButton.Clicked += Button_Clicked;
+            contactStack.Children.Add(smsButton);
+
             var contentStack = new StackLayout { Padding = new Thickness(2) };
             contentStack.Children.Add(titleGrid);
             contentStack.Children.Add(activity);
@@ -287,18 +293,5 @@ namespace QuavoFen.Views
 
             Content = root;
         }
-
-        /// <summary>
-        /// Launcher.OpenAsync hands the mailto URI to the platform's mail app; async void means an
-        /// exception thrown here cannot be caught by the caller.
-        /// </summary>
-        async void mail_Clicked(object sender, EventArgs e)
-        {
-
-            var uri = new Uri("mailto:contacto@helpme.example");
-            await Xamarin.Essentials.Launcher.OpenAsync(uri);
-
-        }
-
     }
 }

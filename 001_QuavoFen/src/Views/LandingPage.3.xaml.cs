@@ -43,5 +43,18 @@ namespace QuavoFen.Views
                 return grid;
             });
         }
+
+        /// <summary>
+        /// The category cell of the landing's category list, made from CreateCategoryTemplate.
+        /// </summary>
+        private sealed class CategoryTemplate
+        {
+            internal LandingPage root;
+
+            internal object LoadDataTemplate()
+            {
+                return root.CreateCategoryTemplate().CreateContent();
+            }
+        }
     }
 }

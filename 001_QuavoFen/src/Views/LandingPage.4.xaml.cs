@@ -5,14 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace QuavoFen.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LandingPage : ContentPage
     {
-        public LandingPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the visual for one best-rated entry; every binding without an explicit source
         /// resolves against that entry's item.
@@ -125,6 +119,19 @@ namespace QuavoFen.Views
                 return (Color)value;
             }
             return (Color)Application.Current.Resources[key];
+        }
+
+        /// <summary>
+        /// The restaurant card of MyBestList, made by LoadBestListItemTemplate.
+        /// </summary>
+        private sealed class BestRestaurantTemplate
+        {
+            internal LandingPage root;
+
+            internal object LoadDataTemplate()
+            {
+                return root.LoadBestListItemTemplate();
+            }
         }
     }
 }

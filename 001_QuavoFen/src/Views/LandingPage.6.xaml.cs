@@ -11,119 +11,8 @@ using DLToolkit.Forms.Controls;
 
 namespace QuavoFen.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LandingPage : ContentPage
     {
-        public LandingPage ()
-		{
-            InitializeComponent();
-
-            // Every handler casts LastTappedItem with "as", so this list must hold only Usuario
-            // items. Any other type gives null and the next line throws.
-            GeocodingLocation.ItemTappedCommand = new Xamarin.Forms.Command(async () =>
-            {
-                if (GeocodingLocation.LastTappedItem != null)
-                {
-                    var locations = GeocodingLocation.LastTappedItem as Usuario;
-
-                    // The contact settings are written before PushAsync, so they are already
-                    // stored when the new page opens.
-                    CrossSettings.Current.AddOrUpdateValue("DatosContacto", locations.Nombre);
-                    CrossSettings.Current.AddOrUpdateValue("FotoContacto", locations.FotoCliente);
-                    CrossSettings.Current.AddOrUpdateValue("TelefonoContacto", locations.Phone);
-                    // These three flags mark the entry as a client contact with its request method
-                    // off. The reviewer and star handlers write the same values.
-                    CrossSettings.Current.AddOrUpdateValue("metodoSolicitud", false);
-                    CrossSettings.Current.AddOrUpdateValue("ClienteContacto", true);
-                    CrossSettings.Current.AddOrUpdateValue("DisableHelMe", false);
-
-                    // The placeholder address is turned into an empty string before it reaches
-                    // EditPersonalInfo. This changes the tapped Usuario itself, so the list item
-                    // keeps the empty address afterwards.
-                    if (locations.Address == "No se encontro dirección")
-                    {
-                        locations.Address = "";
-                    }
-                    // The last two arguments are fixed as true and false in all three contact
-                    // handlers.
-                    await Navigation.PushAsync(new EditPersonalInfo(locations.Phone, locations.Nombre, locations.FotoCliente, locations.Address, locations.Id, true, false));
-                }
-            });
-
-            Restaurante.ItemTappedCommand = new Xamarin.Forms.Command(async () =>
-            {
-                if(Restaurante.LastTappedItem != null)
-                {
-                    // This list must hold only Restaurante items, or the cast gives null.
-                    var locations = Restaurante.LastTappedItem as Restaurante;
-
-                    CrossSettings.Current.AddOrUpdateValue("metodoSolicitud", false);
-                    // A restaurant tap sets ClienteContacto to false and writes no contact name,
-                    // photo or phone. Any values saved by an earlier contact tap stay in settings.
-                    CrossSettings.Current.AddOrUpdateValue("ClienteContacto", false);
-                    // IdEmpresa is passed for both of the first two parameters.
-                    await Navigation.PushAsync(new ProductosView2(locations.IdEmpresa, locations.IdEmpresa, false));
-                }
-            });
-
-            RenachotView.ItemTappedCommand = new Xamarin.Forms.Command(async () =>
-            {
-                if (RenachotView.LastTappedItem != null)
-                {
-                    // This list must hold only RenachoMovilViewModel items.
-                    var locations = RenachotView.LastTappedItem as RenachoMovilViewModel;
-
-                    CrossSettings.Current.AddOrUpdateValue("DatosContacto", locations.Nombre);
-                    CrossSettings.Current.AddOrUpdateValue("FotoContacto", locations.FotoCliente);
-                    CrossSettings.Current.AddOrUpdateValue("TelefonoContacto", locations.Phone);
-                    CrossSettings.Current.AddOrUpdateValue("metodoSolicitud", false);
-                    CrossSettings.Current.AddOrUpdateValue("ClienteContacto", true);
-                    CrossSettings.Current.AddOrUpdateValue("DisableHelMe", false);
-
-                    // The same placeholder check as the Usuario handler, run on the view model's
-                    // Address.
-                    if (locations.Address == "No se encontro dirección")
-                    {
-                        locations.Address = "";
-                    }
-                    await Navigation.PushAsync(new EditPersonalInfo(locations.Phone, locations.Nombre, locations.FotoCliente, locations.Address, locations.Id, true, false));
-                }
-            });
-
-            StarsList.ItemTappedCommand = new Xamarin.Forms.Command(async () =>
-            {
-                if (StarsList.LastTappedItem != null)
-                {
-                    // StarRanking uses NombreCliente, Telefono and Direccion where the other
-                    // contact types use Nombre, Phone and Address.
-                    var locations = StarsList.LastTappedItem as StarRanking;
-
-                    CrossSettings.Current.AddOrUpdateValue("DatosContacto", locations.NombreCliente);
-                    CrossSettings.Current.AddOrUpdateValue("FotoContacto", locations.FotoCliente);
-                    CrossSettings.Current.AddOrUpdateValue("TelefonoContacto", locations.Telefono);
-                    CrossSettings.Current.AddOrUpdateValue("metodoSolicitud", false);
-                    CrossSettings.Current.AddOrUpdateValue("ClienteContacto", true);
-                    CrossSettings.Current.AddOrUpdateValue("DisableHelMe", false);
-
-                    // The same placeholder check, applied here to Direccion.
-                    if (locations.Direccion == "No se encontro dirección")
-                    {
-                        locations.Direccion = "";
-                    }
-                    await Navigation.PushAsync(new EditPersonalInfo(locations.Telefono, locations.NombreCliente, locations.FotoCliente, locations.Direccion, locations.Id, true, false));
-                }
-            });
-        }
-
-        /// <summary>
-        /// The indexer throws if the key is missing from the application resources. The cast throws
-        /// if the stored value is not a Color.
-        /// </summary>
-        private static Color GetResourceColor(string key)
-        {
-            return (Color)Application.Current.Resources[key];
-        }
-
         /// <summary>
         /// Builds one recommendation cell. Plain bindings resolve against the item bound to that
         /// cell, not against the page.
@@ -301,6 +190,19 @@ namespace QuavoFen.Views
             itemGrid.Children.Add(detailStack);
 
             return itemGrid;
+        }
+
+        /// <summary>
+        /// The review card of SeguidosList, made by CreateRecommendationItem.
+        /// </summary>
+        private sealed class OpinionTemplate
+        {
+            internal LandingPage root;
+
+            internal object LoadDataTemplate()
+            {
+                return root.CreateRecommendationItem();
+            }
         }
     }
 }

@@ -6,14 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace QuavoFen.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LandingPage : ContentPage
     {
-        public LandingPage()
-        {
-            InitializeComponent();
-        }
-
         private static DataTemplate CreateStarTemplate()
         {
             // The factory lambda runs once per item the template is applied to, so every item gets
@@ -38,6 +32,14 @@ namespace QuavoFen.Views
                 grid.Children.Add(image);
                 return grid;
             });
+        }
+
+        /// <summary>
+        /// One star cell of a review's star list, made from CreateStarTemplate.
+        /// </summary>
+        private View CreateStarColumnView()
+        {
+            return (View)CreateStarTemplate().CreateContent();
         }
     }
 }
