@@ -68,7 +68,7 @@ namespace QuavoFen.Views
             string connection = await apiServices.CheckConnection();
 
             if (connection.Equals("ok")) {
-                var categories = await apiServices.GetList<TipoCocina>(url.GetApiURL() + "/api/restaurant/categoriaRest");
+                var categories = await apiServices.GetList<TipoCocina>(url.GetApiURL() + "api/restaurant/categoriaRest");
 
                 // FoodType and the index list get separate copies of each item; the picker shows
                 // the original server list.
@@ -91,7 +91,7 @@ namespace QuavoFen.Views
                 // valid id, provided the list is not empty.
                 pickerCocina.SelectedIndex = 0;
 
-                var giroEmpresa = await apiServices.GetList<GiroEmpresaM>(url.GetApiURL() + "/api/general/getGiroRest");
+                var giroEmpresa = await apiServices.GetList<GiroEmpresaM>(url.GetApiURL() + "api/general/getGiroRest");
 
                 foreach (GiroEmpresaM item in giroEmpresa) {
                     CompanyType.Add(new GiroEmpresaM {

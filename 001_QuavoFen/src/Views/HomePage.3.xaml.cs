@@ -1,27 +1,12 @@
 using System;
 using QuavoFen.MarkUpExtention;
-using QuavoFen.Utils;
-using Plugin.FacebookClient;
-using Plugin.FacebookClient.Abstractions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZXing.Net.Mobile.Forms;
 
 namespace QuavoFen.Views {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : TabbedPage {
-        private FacebookProfile _user;
-        public HomePage() {
-            InitializeComponent();
-            // Profile data is loaded only when a session already exists; otherwise _user stays
-            // null.
-            if(CrossFacebookClient.Current.IsLoggedIn) {
-                var all = CrossFacebookClient.Current.RequestUserDataAsync( new string[] { "id", "name", "first_Name", "last_Name", "email", "picture" }, null );
-                // Reading Result blocks the constructor until the request completes.
-                _user = all.Result;
-            }
-        }
 
         private async void Camara_Clicked(object sender,EventArgs e) {
             var x = new ZXingScannerPage();
@@ -40,10 +25,6 @@ namespace QuavoFen.Views {
                 } );
             };
         }
-        private async void UserEdit_Clicked(object sender,EventArgs e) {
-            await CrossFacebookClient.Current.RequestUserDataAsync( new string[] { "id", "name", "first_Name", "last_Name", "email", "picture" },null );
-        }
-
         private DataTemplate CreateBestListItemTemplate() {
             // The factory runs once per realized item, so every row gets its own gesture
             // recognizer, labels and image; nothing built here is shared between rows.

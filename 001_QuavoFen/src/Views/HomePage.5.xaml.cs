@@ -7,6 +7,11 @@ namespace QuavoFen.Views
 	public partial class HomePage : TabbedPage {
 		private sealed partial class PopularRestaurantTemplate {
 			/// <summary>
+			/// The elements whose name scopes and resources the card looks in, nearest first.
+			/// </summary>
+			internal object[] parentValues;
+
+			/// <summary>
 			/// Builds one restaurant card: a one-cell grid holding the rating row, the photo, then
 			/// the name and address, stacked top to bottom in the order children are added.
 			/// </summary>

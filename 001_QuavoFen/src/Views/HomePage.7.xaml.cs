@@ -6,24 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace QuavoFen.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : TabbedPage
     {
-        public HomePage ()
-        {
-            InitializeComponent ();
-			// The locator's Main view model is shared, so every HomePage instance binds to the
-			// same object.
-			BindingContext = App.Locator.Main;
-
-
-            // The resource lookup and cast throw if "primaryColor" is missing from the application
-            // resources or is not a Color.
-            StatusBarColor = (Color)App.Current.Resources["primaryColor"];
-            SelectedTabColor = (Color)App.Current.Resources["primaryColor"];
-            BarBackgroundColor = (Color)App.Current.Resources["primaryColor"];
-        }
-
         /// <summary>
         /// Builds the view for one feed entry: a 2x2 grid with a 100-wide photo column and a
         /// 70-high header row; the review block spans both columns of the second row. Each call
@@ -189,6 +173,14 @@ namespace QuavoFen.Views
 
             itemGrid.Children.Add(reviewStack);
             return itemGrid;
+        }
+
+        /// <summary>
+        /// Builds one star of a review's rating from the page's StarItemTemplate resource.
+        /// </summary>
+        private object LoadStarItemTemplate()
+        {
+            return ((DataTemplate)Resources["StarItemTemplate"]).CreateContent();
         }
     }
 }

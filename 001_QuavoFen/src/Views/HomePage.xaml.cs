@@ -26,6 +26,35 @@ namespace QuavoFen.Views
         public HomePage()
         {
             InitializeComponent();
+            // The locator's Main view model is shared, so every HomePage instance binds to the
+            // same object.
+            BindingContext = App.Locator.Main;
+
+            // The resource lookup and cast throw if "primaryColor" is missing from the application
+            // resources or is not a Color.
+            SelectedTabColor = (Color)App.Current.Resources["primaryColor"];
+            BarBackgroundColor = (Color)App.Current.Resources["primaryColor"];
+
+            ListCategories.FlowColumnTemplate = new DataTemplate(() => {
+                var grid = new Grid { Padding = 5, RowSpacing = 5, ColumnSpacing = 5 };
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
+                grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+
+                var button = new Button() { TextColor = Color.Black, BackgroundColor = Color.White, BorderWidth = 1,HeightRequest=50,WidthRequest=100, FontSize=Device.GetNamedSize(NamedSize.Micro,typeof(Button)),BorderColor=Color.LightGray };
+                button.SetBinding(Button.TextProperty, new Binding("Descripcion"));
+                Grid.SetRowSpan(button, 1);
+                // The command comes from the ListCategories binding context (the home view model),
+                // so each button calls CategoryCommand with its own item as the parameter.
+                button.SetBinding(Button.CommandProperty, new Binding("BindingContext. CategoryCommand", source: ListCategories));
+                button.SetBinding(Button.CommandParameterProperty, new Binding("."));
+                grid.Children.Add(button);
+                return grid;
+
+            });
+            MyBestList.FlowColumnTemplate = CreateBestListItemTemplate();
+            MyPopularList.FlowColumnTemplate = new DataTemplate(new PopularRestaurantTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
+            SeguidosList.FlowColumnTemplate = new DataTemplate(LoadFeedItemTemplate);
+
             NavigationPage.SetHasNavigationBar(this, false);
             Notificaciones = new ObservableCollection<Notificacion>();
 
@@ -136,11 +165,15 @@ namespace QuavoFen.Views
             MessagingCenter.Subscribe<HomeViewModel>(this, AppSettings.FollowerBounce, async sender =>
             {
                 disableAllButtons();
+                await pageService.PushAsync(new FriendsPage());
                 enabledAllButtons();
             });
 
             MessagingCenter.Subscribe<HomeViewModel>(this, AppSettings.CuponBounce, async sender =>
             {
+                disableAllButtons();
+                await pageService.PushAsync(new SavedPromotionPage { BindingContext = new SavedPromotionViewModel() });
+                enabledAllButtons();
             });
 
             MessagingCenter.Subscribe<HomeViewModel>(this, AppSettings.PhotosBounce, async sender =>

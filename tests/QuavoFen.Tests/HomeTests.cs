@@ -1,0 +1,217 @@
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using Lottie.Forms;
+using Newtonsoft.Json.Linq;
+using QuavoFen.Views;
+using Xamarin.Forms;
+using Xunit;
+
+namespace QuavoFen.Tests
+{
+    /// <summary>
+    /// The recommender home's jobs (issue 5), signed in as a seeded recommender through saved
+    /// settings.
+    /// </summary>
+    public class HomeTests
+    {
+        static readonly (string, string)[] Ana = { ("StoreUserEmail", "ana@correo.mx"), ("StoreUserPassword", "Ana12345") };
+        static readonly (string, string)[] Diego = { ("StoreUserEmail", "diego@correo.mx"), ("StoreUserPassword", "Diego123") };
+
+        static string Tap(AppHarness app, string text)
+        {
+            app.Phone.Do("tap " + app.Phone.Find(text));
+            app.Phone.Wait(1);
+            return app.Phone.Screen;
+        }
+
+        static void Type(AppHarness app, string placeholder, string text)
+        {
+            app.Phone.Do("type " + app.Phone.Find(placeholder) + " " + text);
+        }
+
+        static string TitleOf(string screen)
+        {
+            return screen.Split('\n')[0].Trim();
+        }
+
+        static HomePage Home()
+        {
+            return (HomePage)((NavigationPage)Application.Current.MainPage).RootPage;
+        }
+
+        [Fact]
+        public void HomeShowsListsAndSummaryAndOpensWhatIsTapped()
+        {
+            using var app = AppHarness.Start(Ana);
+            string screen = app.Phone.Screen;
+            var ana = app.Get<JObject>("clienteExterno/getRecommender/cli-ana");
+
+            foreach (string text in new[] { "Ana Martínez este es tu resumen", "image: https://media.example/img/ana.jpg",
+                ana["totalOpinions"] + "\nreviews\n" + ana["TotalFotos"] + "\nfotos", "button: Mexicana", "button: Mariscos",
+                "Café Aurora", "Trattoria della Nonna", "Carla Gómez | Mi lugar favorito", "Bruno Sánchez | Muy rico todo" })
+            {
+                Assert.Contains(text, screen);
+            }
+            Assert.DoesNotContain("Cargando..", screen);
+
+            Assert.Contains("Calle 5 de Mayo 12", Tap(app, "Café Aurora"));
+            app.Phone.Do("back");
+            Assert.Equal("== Mexicana ==", TitleOf(Tap(app, "button: Mexicana")));
+            app.Phone.Do("back");
+            Assert.Equal("== Carla Gómez ==", TitleOf(Tap(app, "img/carla.jpg")));
+        }
+
+        [Fact]
+        public void FounderCommentNeedsTextThenMakesTheUserAFounder()
+        {
+            using var app = AppHarness.Start(Ana);
+            Assert.Contains("Debes de escribir tu comentario", Tap(app, "Enviar comentario"));
+            app.Phone.Do("Aceptar");
+
+            Type(app, "Tu comentario", "Me encanta la app");
+            string screen = Tap(app, "Enviar comentario");
+
+            Assert.Contains("¡Ya eres fundador!", screen);
+            Assert.DoesNotContain("Tu comentario", screen);
+            Assert.True(Home().FindByName<AnimationView>("animationView").IsPlaying);
+            Assert.Equal("True", (string)app.Get<JObject>("clienteExterno/getRecommender/cli-ana")["fundador"]);
+        }
+
+        [Fact]
+        public void FounderCommentBoxStaysWhenTheServerIsGone()
+        {
+            var app = AppHarness.Start(Ana);
+            Type(app, "Tu comentario", "Me encanta la app");
+            app.Dispose();
+
+            string screen = Tap(app, "Enviar comentario");
+            Assert.Contains("editor \"Tu comentario\": Me encanta la app", screen);
+            Assert.DoesNotContain("¡Ya eres fundador!", screen);
+        }
+
+        [Fact]
+        public void NotificationsAreListedPolledAndOpened()
+        {
+            using var app = AppHarness.Start(Ana);
+            string screen = app.Phone.Do("tab 2");
+            Assert.Contains("Nueva promoción en El Fogón Norteño", screen);
+            Assert.Contains("Bruno Sánchez te sigue", screen);
+            Assert.Equal("exclamacion.png", ((FileImageSource)Home().Children[1].IconImageSource).File);
+            Assert.Equal("#1da1f2", Home().Notificaciones.Single(n => n.IdNotificacion == "noti-ana-1").ColorNoti);
+            Assert.Equal("#9f9f9f", Home().Notificaciones.Single(n => n.IdNotificacion == "noti-ana-2").ColorNoti);
+
+            var follow = new StringContent("{\"idFollower\":\"cli-diego\",\"idToFollow\":\"cli-ana\"}", Encoding.UTF8, "application/json");
+            new HttpClient().PostAsync(app.Api + "api/cliente/follow", follow).Wait();
+            app.Phone.Wait(6);
+            Assert.Contains("Diego Ruiz te sigue", app.Phone.Screen);
+
+            Assert.Contains("Cerveza de cortesía: Con cualquier corte.", Tap(app, "Nueva promoción en El Fogón Norteño"));
+            app.Phone.Do("back");
+            Assert.Equal("== Bruno Sánchez ==", TitleOf(Tap(app, "Bruno Sánchez te sigue")));
+            var seen = app.Get<JArray>("notificacion/ByRecommender/cli-ana").Single(n => (string)n["idNotificacion"] == "noti-ana-1");
+            Assert.False((bool)seen["Vista"]);
+        }
+
+        [Fact]
+        public void SignOutCanBeCancelledAndClearsTheSavedUser()
+        {
+            using var app = AppHarness.Start(Ana);
+            Tap(app, "Cerrar sesión");
+            Assert.Equal("== Inicio ==", TitleOf(app.Phone.Do("cancelar")));
+
+            Tap(app, "Cerrar sesión");
+            Assert.Contains("Mejores restaurantes", app.Phone.Do("cerrar sesion"));
+            Assert.Equal("", app.Setting("StoreUserEmail"));
+            Assert.Equal("", app.Setting("StoreUserPassword"));
+        }
+
+        [Fact]
+        public void MyPhotosOpensTheGalleryOfTheUsersPhotos()
+        {
+            using var app = AppHarness.Start(Ana);
+            string screen = Tap(app, "Mis fotos");
+
+            Assert.Contains("image: https://media.example/img/ana-", screen);
+            Assert.Contains("Ana Martínez", screen);
+        }
+
+        [Fact]
+        public void SavedCouponIsUsedOnce()
+        {
+            using var app = AppHarness.Start(Ana);
+            string screen = Tap(app, "Mis cupones");
+            Assert.Contains("Desayuno completo $129", screen);
+            Assert.Contains("Parrillada para 4 -20%", screen);
+
+            Tap(app, "Usar cupón");
+            Assert.Contains("¡Cupón utilizado correctamente!", app.Phone.Do("Sí, usar cupón"));
+            app.Phone.Do("back");
+            Tap(app, "Usar cupón");
+            Assert.Contains("¡Ya has utilizado este Cupón!", app.Phone.Do("Sí, usar cupón"));
+        }
+
+        [Fact]
+        public void FriendsOpensFriendsPage()
+        {
+            using var app = AppHarness.Start(Ana);
+
+            Assert.Equal("== Amigos ==", TitleOf(Tap(app, "button: Amigos")));
+        }
+
+        [Fact]
+        public void MyReviewsPageThroughTheUsersReviews()
+        {
+            using var app = AppHarness.Start(Ana);
+            string screen = Tap(app, "Mis reviews");
+            Assert.Contains("La Casona de Coyoacán | El mejor mole de Coyoacán | 2026-11-20 | El mole poblano", screen);
+            Assert.Contains("image: https://media.example/img/ana-mole.jpg", screen);
+            Assert.DoesNotContain("Pasta fresca de verdad", screen);
+
+            screen = Tap(app, "Ver más opiniones");
+            Assert.Contains("Pasta fresca de verdad", screen);
+            Assert.DoesNotContain("Ver más opiniones", screen);
+        }
+
+        [Fact]
+        public void MyFavouritesListsThemAndOpensOne()
+        {
+            using var app = AppHarness.Start(Ana);
+            string screen = Tap(app, "Mis favoritos");
+            Assert.Contains("El Fogón Norteño", screen);
+            Assert.Contains("Café Aurora", screen);
+
+            Assert.Contains("Calle 5 de Mayo 12", Tap(app, "Café Aurora"));
+        }
+
+        [Fact]
+        public void UserWithNothingSeesEmptyReviewsAndFavourites()
+        {
+            using var app = AppHarness.Start(Diego);
+            Assert.Contains("No tienes  reviews", Tap(app, "Mis reviews"));
+            app.Phone.Do("back");
+            Assert.Contains("No tienes restaurantes favoritos", Tap(app, "Mis favoritos"));
+        }
+
+        [Fact]
+        public void RegisterRestaurantLooksTheNameUpThenStoresItOnce()
+        {
+            using var app = AppHarness.Start(Ana);
+            Tap(app, "Registrar un restaurante");
+            Type(app, "Nombre del restaurant", "Casona");
+            Assert.Contains("La Casona Roma", Tap(app, "Continuar"));
+            Assert.Contains("Colima 210", Tap(app, "La Casona Roma"));
+            app.Phone.Do("back");
+
+            Type(app, "Nombre del restaurant", "Tacos Don Pepe");
+            Tap(app, "Continuar");
+            Assert.Contains("Debes llenar este campo *", Tap(app, "button: Registrar"));
+            Type(app, "Debes llenar este campo *", "Av. Juárez 10, Centro");
+            string screen = Tap(app, "button: Registrar");
+
+            Assert.Contains("Tacos Don Pepe", screen);
+            Assert.Contains("Av. Juárez 10, Centro", screen);
+            Assert.Single(app.Get<JArray>("restaurant/searchByName/Pepe"));
+        }
+    }
+}
