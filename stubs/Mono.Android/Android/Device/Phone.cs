@@ -182,8 +182,16 @@ namespace Android.Device
             PostUpdate();
         }
 
+        /// <summary>
+        /// The old activity stops when another starts: its shown pages disappear.
+        /// </summary>
         void Detach()
         {
+            for (int i = shown.Count - 1; i >= 0; i--)
+            {
+                shown[i].SendDisappearing();
+            }
+            shown.Clear();
             MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
             MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName);
             MessagingCenter.Unsubscribe<Page, PromptArguments>(this, Page.PromptSignalName);
