@@ -23,7 +23,7 @@ namespace QuavoFen.ViewModels
         private bool _stackpage;
         private bool _empty;
         /// <summary>
-        /// Page index sent to the server. It starts at 0, and only ShowMore changes it.
+        /// Page index sent to the server. It starts at 0; ShowMore raises it and Refresh resets it.
         /// </summary>
         public int page { get; set; }
         public bool IsRefreshing
@@ -200,6 +200,7 @@ namespace QuavoFen.ViewModels
         private void Refresh()
         {
             IsRefreshing = true;
+            page = 0;
             if (Opinions != null)
             {
                 Opinions.Clear();

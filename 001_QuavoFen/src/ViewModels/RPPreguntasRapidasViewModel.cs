@@ -43,7 +43,7 @@ namespace QuavoFen.ViewModels
             set { SetValue(ref _isButtonEnabled, value); }
         }
         /// <summary>
-        /// Page index sent to the server. It starts at 0, and only ShowMore changes it.
+        /// Page index sent to the server. It starts at 0; ShowMore raises it and Refresh resets it.
         /// </summary>
         public int page { get; set; }
         public ObservableCollection<PreguntaRapida> PreguntasRapidas { get; set; } = new ObservableCollection<PreguntaRapida>();
@@ -160,6 +160,7 @@ namespace QuavoFen.ViewModels
         private void Refresh()
         {
             IsRefreshing = true;
+            page = 0;
             if (PreguntasRapidas != null)
             {
                 PreguntasRapidas.Clear();

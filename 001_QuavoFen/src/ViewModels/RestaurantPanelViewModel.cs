@@ -14,7 +14,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZXing;
 using ZXing.Mobile;
-using Menu = QuavoFen.Models.Menu;
 
 namespace QuavoFen.ViewModels
 {
@@ -29,6 +28,8 @@ namespace QuavoFen.ViewModels
         public ObservableCollection<CalifCategoriaRestaurant> CalifCategories { get; set; } = new ObservableCollection<CalifCategoriaRestaurant>();
 
         public ObservableCollection<RankingReview> RankingReview { get; set; } = new ObservableCollection<RankingReview>();
+        public ObservableCollection<Notificacion> Notificaciones { get; set; } = new ObservableCollection<Notificacion>();
+        public Boolean IsNoNotificationVisible { get => _isNoNotificationVisible; set => SetValue(ref _isNoNotificationVisible, value); }
         public int HeighSucursal { get => _heighSucursal; set => SetValue(ref _heighSucursal, value); }
         public Boolean SucTime;
         public Boolean IsCommentEnabled { get => _isCommentEnabled; set => SetValue(ref _isCommentEnabled, value); }
@@ -74,6 +75,7 @@ namespace QuavoFen.ViewModels
         private string _profilePic;
         private Boolean _isTextReviewVisible;
         private Boolean _isReviewVisible;
+        private Boolean _isNoNotificationVisible;
 
         ApiServices apiServices;
         PageService pageServices;
@@ -100,7 +102,26 @@ namespace QuavoFen.ViewModels
             // LoadSucursales is async void, so the constructor returns before any list or chart is
             // filled.
             LoadSucursales();
+            CargarNotificaciones();
+        }
 
+        /// <summary>
+        /// Fills the notifications tab with the main business's notifications, as HomePage does for
+        /// a recommender; the empty-list label shows when there are none.
+        /// </summary>
+        private async void CargarNotificaciones()
+        {
+            var connection = await apiServices.CheckConnection();
+            if (connection.Equals("ok"))
+            {
+                ObservableCollection<Notificacion> notificaciones = await apiServices.GetList<Notificacion>($"{url.GetApiURL()}api/notificacion/ByEmpresa/{Settings.StoreUserId}");
+                Notificaciones.Clear();
+                foreach (var item in notificaciones)
+                {
+                    Notificaciones.Add(item);
+                }
+                IsNoNotificationVisible = Notificaciones.Count == 0;
+            }
         }
 
         ApiURL url = new ApiURL();
@@ -281,6 +302,7 @@ namespace QuavoFen.ViewModels
                             CalifCategories.Add(new CalifCategoriaRestaurant
                             {
                                 Categoria = item.Categoria,
+                                SvgUrl = item.SvgUrl,
                                 Rojo = item.Rojo,
                                 Naranja = item.Naranja,
                                 Amarillo = item.Amarillo,
@@ -642,6 +664,7 @@ namespace QuavoFen.ViewModels
                                 CalifCategories.Add(new CalifCategoriaRestaurant
                                 {
                                     Categoria = item.Categoria,
+                                    SvgUrl = item.SvgUrl,
                                     Rojo = item.Rojo,
                                     Naranja = item.Naranja,
                                     Amarillo = item.Amarillo,

@@ -190,11 +190,12 @@ namespace QuavoFen.ViewModels
         {
 
             IsRefreshing = true;
+            page = 0;
 
             if (Sugerencias!=null)
             {
-               // Clears before loading, because LoadSugerencias only appends. The page index is
-               // kept.
+               // Clears before loading, because LoadSugerencias only appends; the first page is
+               // loaded again.
                Sugerencias.Clear();
                LoadSugerencias();
             }

@@ -11,7 +11,7 @@ using Xamarin.Forms.Xaml;
 namespace QuavoFen.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class RestaurantPanelPage : ContentPage
+    public partial class RestaurantPanelPage : TabbedPage
     {
         public RestaurantPanelPage(Restaurant restaurant, Boolean newSucursal)
         {

@@ -1,0 +1,220 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace QuavoFen.Tests
+{
+    /// <summary>
+    /// The owner panel jobs (issue 7), signed in as the seeded owner of La Casona (premium, two
+    /// branches) or of Café Aurora (basic plan, nothing received yet).
+    /// </summary>
+    public class OwnerTests
+    {
+        static AppHarness Owner(string email = "dueno@lacasona.mx", string password = "Casona2026")
+        {
+            var app = AppHarness.Start(("StoreUserEmail", email), ("StoreUserPassword", password), ("StoreUserType", "Empresa"));
+            app.Phone.Wait(1);
+            return app;
+        }
+
+        static AppHarness Aurora()
+        {
+            return Owner("hola@cafeaurora.mx", "Aurora2026");
+        }
+
+        static string Tap(AppHarness app, string text)
+        {
+            app.Phone.Do("tap " + app.Phone.Find(text));
+            app.Phone.Wait(1);
+            return app.Phone.Screen;
+        }
+
+        static void Type(AppHarness app, string placeholder, string text)
+        {
+            app.Phone.Do("type " + app.Phone.Find(placeholder) + " " + text);
+        }
+
+        /// <summary>
+        /// What the device printed while the action ran.
+        /// </summary>
+        static string Printed(Action action)
+        {
+            TextWriter console = Console.Out;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString();
+        }
+
+        [Fact]
+        public void PanelShowsBusinessBranchesChartsAndSections()
+        {
+            using var app = Owner();
+            string screen = app.Phone.Screen;
+
+            Assert.Contains("image: https://media.example/img/lacasona-logo.png\nLa Casona de Coyoacán", screen);
+            Assert.Contains("tap: La Casona Roma", screen);
+            Assert.Contains("tap: La Casona Polanco", screen);
+            Assert.Contains("chart: Jun 2026 = 1.7 (2) | chart: Jul 2026 = 2.8 (3)", screen);
+            Assert.Contains("Comida | chart: Muy Malo = 1 (1) | chart: Malo = 8 (8) | chart: Bueno = 8 (8) | chart: Excelente = 9 (9)", screen);
+            foreach (string section in new[] { "Reviews", "Reviews anónimos", "Meseros", "Sugerencias", "Preguntas rápidas" })
+            {
+                Assert.StartsWith("== " + section + " ==", Tap(app, "button: (icon) " + section));
+                app.Phone.Do("back");
+            }
+        }
+
+        [Fact]
+        public void BranchShowsItsChartsAndVolverReturns()
+        {
+            AppHarness app = null;
+            string printed = Printed(() => app = Owner());
+            using (app)
+            {
+                printed += Printed(() => Tap(app, "La Casona Roma"));
+                string screen = app.Phone.Screen;
+                Assert.Contains("La Casona Roma\n[1] button: cerrar sesión", screen);
+                Assert.Contains("chart: Jun 2026 = 4 (4)", screen);
+                Assert.Equal("emp-casona-roma", app.Setting("StoreProvSucursalId"));
+
+                screen = Tap(app, "button: La Casona de Coyoacán");
+                Assert.DoesNotContain("button: La Casona de Coyoacán", screen);
+                Assert.Contains("La Casona de Coyoacán\n[1] button: cerrar sesión", screen);
+                Assert.Contains("chart: Jun 2026 = 1.7 (2)", screen);
+                Assert.Equal("emp-la-casona", app.Setting("StoreProvSucursalId"));
+                Assert.Equal(3, printed.Split('\n').Count(l => l.StartsWith("[push] subscribed to")));
+                Assert.Contains("[push] subscribed to emp-casona-polanco", printed);
+            }
+        }
+
+        [Fact]
+        public void EmployeesListedAndAddedOnlyOnAPaidPlan()
+        {
+            using (var aurora = Aurora())
+            {
+                string basic = Tap(aurora, "(icon) Meseros");
+                Assert.Contains("contrata el plan estándar o premium", basic);
+                Assert.DoesNotContain("button: +", basic);
+            }
+
+            using var app = Owner();
+            Assert.Contains("Juan Pérez | 2.9 | 12", Tap(app, "(icon) Meseros"));
+            Tap(app, "button: +");
+            Assert.Contains("entry \"debes llenar este campo *\"", Tap(app, "button: Crear"));
+            Type(app, "debes llenar", "Marta Ruiz");
+            Assert.Contains("Marta Ruiz | 0 | 0", Tap(app, "button: Crear"));
+            Assert.Contains(app.Get<JArray>("clienteempresa/getEmployees/emp-la-casona"), e => (string)e["Nombre"] == "Marta Ruiz");
+        }
+
+        [Fact]
+        public void SignedReviewsPageReplyRefreshAndProfile()
+        {
+            using var app = Owner();
+            string screen = Tap(app, "(icon) Reviews");
+            string carla = screen.Split('\n').First(l => l.Contains("Bien pero ruidoso"));
+            Assert.Equal(3, carla.Split("star.png").Length - 1);
+
+            Tap(app, "button: Responder");
+            Assert.Contains("Debes ingresar un comentario para responder", app.Phone.Screen);
+            app.Phone.Do("Aceptar");
+            Type(app, "Responder a este review", "Gracias Carla");
+            Assert.Contains("Tu respuesta: Gracias Carla", Tap(app, "button: Responder"));
+            Assert.Equal("Gracias Carla", (string)app.Get<JArray>("clienteempresa/getcoments/emp-la-casona/0")[0]["Respuesta"]);
+
+            Assert.Contains("Cena de San Valentín", Tap(app, "button: Ver más"));
+            screen = Tap(app, "toolbar: Actualizar");
+            Assert.DoesNotContain("Cena de San Valentín", screen);
+            Assert.Contains("Tu respuesta: Gracias Carla", screen);
+            Assert.StartsWith("== Carla Gómez ==", Tap(app, "carla.jpg"));
+        }
+
+        [Fact]
+        public void AnonymousReviewsPageAndEmptyState()
+        {
+            using (var app = Owner())
+            {
+                string screen = Tap(app, "(icon) Reviews anónimos");
+                Assert.Contains("Excelente servicio", screen);
+                Assert.DoesNotContain("Bonito lugar", screen);
+                screen = Tap(app, "button: Ver más");
+                Assert.Contains("Bonito lugar", screen);
+                Assert.Contains("Excelente servicio", screen);
+                Assert.Contains("button: Ver más (disabled)", Tap(app, "button: Ver más"));
+            }
+
+            using var aurora = Aurora();
+            Assert.Contains("Aún no tienes reviews anónimos", Tap(aurora, "(icon) Reviews anónimos"));
+        }
+
+        [Fact]
+        public void QuickQuestionsPageReplyRefreshAndProfile()
+        {
+            using var app = Owner();
+            Tap(app, "(icon) Preguntas rápidas");
+            Tap(app, "button: Responder");
+            app.Phone.Do("Aceptar");
+            Type(app, "Responder a esta pregunta", "Sí, tenemos menú vegano");
+            Assert.Contains("¿Tienen opciones veganas? | 2026-12-08T11:00:00 | Tu respuesta: Sí, tenemos menú vegano", Tap(app, "button: Responder"));
+            Assert.Equal("Sí, tenemos menú vegano", (string)app.Get<JArray>("clienteempresa/RetrievePreguntasRapidas/emp-la-casona/0")[0]["respuesta"]);
+
+            Assert.Contains("¿Tienen menú infantil?", Tap(app, "button: Ver más"));
+            Assert.DoesNotContain("¿Tienen menú infantil?", Tap(app, "toolbar: Actualizar"));
+            Assert.StartsWith("== Ana Martínez ==", Tap(app, "ana.jpg"));
+        }
+
+        [Fact]
+        public void SuggestionsPageReplyRefreshAndProfile()
+        {
+            using var app = Owner();
+            Tap(app, "(icon) Sugerencias");
+            Tap(app, "button: Responder");
+            Assert.Contains("Debes ingresar un comentario para responder", app.Phone.Screen);
+            app.Phone.Do("Aceptar");
+            Type(app, "Responder a esta sugerencia", "Ya la bajamos");
+            Assert.Contains("Bajen un poco la música en la tarde. | 2026-12-07 | Tu respuesta: Ya la bajamos", Tap(app, "button: Responder"));
+            Assert.Equal("Ya la bajamos", (string)app.Get<JArray>("clienteempresa/RetrieveSugerenciasByEmpresaId/emp-la-casona/0")[0]["respuesta"]);
+
+            Assert.Contains("Pongan la carta en braille.", Tap(app, "button: Ver más"));
+            Assert.DoesNotContain("Pongan la carta en braille.", Tap(app, "toolbar: Actualizar"));
+            Assert.StartsWith("== Carla Gómez ==", Tap(app, "carla.jpg"));
+        }
+
+        [Fact]
+        public void NotificationsTabListsTheBusinessNotifications()
+        {
+            using var app = Owner();
+            string screen = app.Phone.Do("tab 3");
+
+            Assert.Contains("8 de diciembre de 2026 | Nueva pregunta rápida | Ana Martínez: ¿Tienen opciones veganas?", screen);
+            Assert.Contains("Nueva sugerencia", screen);
+            Assert.DoesNotContain("No tienes notificaciones aún.", screen);
+        }
+
+        [Fact]
+        public void SearchOpensAndSignOutConfirmsThenLands()
+        {
+            using var app = Owner();
+            Assert.StartsWith("== Buscar ==", Tap(app, "button: Buscar empresas"));
+            app.Phone.Do("back");
+
+            Tap(app, "cerrar sesión");
+            app.Phone.Do("cancelar");
+            Assert.Equal("dueno@lacasona.mx", app.Setting("StoreUserEmail"));
+            Tap(app, "cerrar sesión");
+            app.Phone.Do("cerrar sesion");
+            app.Phone.Wait(1);
+            Assert.Contains("Mejores restaurantes", app.Phone.Screen);
+            Assert.Equal("", app.Setting("StoreUserEmail"));
+            Assert.Equal("", app.Setting("StoreUserType"));
+        }
+    }
+}
