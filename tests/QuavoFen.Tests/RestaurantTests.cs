@@ -15,11 +15,6 @@ namespace QuavoFen.Tests
         static readonly (string, string)[] Ana = { ("StoreUserEmail", "ana@correo.mx"), ("StoreUserPassword", "Ana12345") };
         static readonly (string, string)[] Diego = { ("StoreUserEmail", "diego@correo.mx"), ("StoreUserPassword", "Diego123") };
 
-        static string Tap(AppHarness app, string text)
-        {
-            return app.Phone.Do("tap " + app.Phone.Find(text));
-        }
-
         static string TitleOf(string screen)
         {
             return screen.Split('\n')[0].Trim();
@@ -29,7 +24,7 @@ namespace QuavoFen.Tests
         public void RestaurantPageShowsTheRestaurant()
         {
             using var app = AppHarness.Start();
-            string screen = Tap(app, "La Casona de Coyoacán");
+            string screen = app.Tap("La Casona de Coyoacán");
 
             Assert.Equal("== Restaurant ==", TitleOf(screen));
             var ranking = app.Get<JObject>("restaurant/getGeneralRanking/emp-la-casona");
@@ -48,20 +43,20 @@ namespace QuavoFen.Tests
             using var app = AppHarness.Start();
             Environment.SetEnvironmentVariable("QUAVOFEN_API_URL", "http://127.0.0.1:9/");
 
-            Assert.Contains("Mejores restaurantes", Tap(app, "La Casona de Coyoacán"));
+            Assert.Contains("Mejores restaurantes", app.Tap("La Casona de Coyoacán"));
         }
 
         [Fact]
         public void FavouriteIsAddedThenRemoved()
         {
             using var app = AppHarness.Start(Diego);
-            Tap(app, "La Casona de Coyoacán");
+            app.Tap("La Casona de Coyoacán");
 
-            string screen = Tap(app, "Añadir Favoritos");
+            string screen = app.Tap("Añadir Favoritos");
             Assert.Contains("button: Quitar", screen);
             Assert.Contains(app.Get<JArray>("cliente/favoritos/cli-diego"), f => (string)f["EmpresaId"] == "emp-la-casona");
 
-            screen = Tap(app, "Quitar");
+            screen = app.Tap("Quitar");
             Assert.Contains("button: Añadir Favoritos", screen);
             Assert.Empty(app.Get<JArray>("cliente/favoritos/cli-diego"));
         }
@@ -70,9 +65,9 @@ namespace QuavoFen.Tests
         public void GuestIsSentToLoginForAFavourite()
         {
             using var app = AppHarness.Start();
-            Tap(app, "La Casona de Coyoacán");
+            app.Tap("La Casona de Coyoacán");
 
-            Assert.Contains("Primero debes registrarte!", Tap(app, "Añadir Favoritos"));
+            Assert.Contains("Primero debes registrarte!", app.Tap("Añadir Favoritos"));
             Assert.Equal("== Iniciar Sesión ==", TitleOf(app.Phone.Do("Aceptar")));
         }
 
@@ -80,14 +75,14 @@ namespace QuavoFen.Tests
         public void CheckInIsStoredOnlyWhenConfirmed()
         {
             using var app = AppHarness.Start(Diego);
-            Tap(app, "La Casona de Coyoacán");
+            app.Tap("La Casona de Coyoacán");
             int before = app.Get<JArray>("notificacion/ByEmpresa/emp-la-casona").Count;
 
-            Assert.Contains("¿Deseas registrar tu visita?", Tap(app, "Registrar visita"));
+            Assert.Contains("¿Deseas registrar tu visita?", app.Tap("Registrar visita"));
             app.Phone.Do("No");
             Assert.Equal(before, app.Get<JArray>("notificacion/ByEmpresa/emp-la-casona").Count);
 
-            Tap(app, "Registrar visita");
+            app.Tap("Registrar visita");
             Assert.Contains("Tu visita se ha registrado!", app.Phone.Do("Si"));
             Assert.Contains(app.Get<JArray>("notificacion/ByEmpresa/emp-la-casona"), n => ((string)n["Titulo"]).Contains("Diego Ruiz"));
         }
@@ -96,48 +91,48 @@ namespace QuavoFen.Tests
         public void SuggestionIsSentAndEmptyTextRefused()
         {
             using var app = AppHarness.Start(Ana);
-            Tap(app, "La Casona de Coyoacán");
+            app.Tap("La Casona de Coyoacán");
 
-            string screen = Tap(app, "Enviar sugerencia");
+            string screen = app.Tap("Enviar sugerencia");
             Assert.Contains("Sugerencia", screen);
-            Assert.Contains("Escribe tu sugerencia", Tap(app, "button: Enviar"));
+            Assert.Contains("Escribe tu sugerencia", app.Tap("button: Enviar"));
             app.Phone.Do("Aceptar");
             app.Phone.Do("type " + app.Phone.Find("editor") + " Pongan más mesas en la terraza");
-            Assert.Contains("Tu sugerencia se ha enviado", Tap(app, "button: Enviar"));
+            Assert.Contains("Tu sugerencia se ha enviado", app.Tap("button: Enviar"));
             Assert.Equal("== Restaurant ==", TitleOf(app.Phone.Do("Aceptar")));
             Assert.Contains(app.Get<JArray>("clienteempresa/RetrieveSugerenciasByEmpresaId/emp-la-casona/0"),
                 s => (string)s["descripcion"] == "Pongan más mesas en la terraza" && (string)s["idCliente"] == "cli-ana");
 
-            Assert.Contains("Pregunta rápida", Tap(app, "Hacer una pregunta"));
-            Assert.Equal("== Restaurant ==", TitleOf(Tap(app, "tap: X")));
+            Assert.Contains("Pregunta rápida", app.Tap("Hacer una pregunta"));
+            Assert.Equal("== Restaurant ==", TitleOf(app.Tap("tap: X")));
         }
 
         [Fact]
         public void CommentsListTheReviewsAndOpenTheAuthor()
         {
             using var app = AppHarness.Start();
-            Tap(app, "La Casona de Coyoacán");
+            app.Tap("La Casona de Coyoacán");
 
-            string screen = Tap(app, "Comentarios");
+            string screen = app.Tap("Comentarios");
             Assert.Contains("Carla Gómez | Bien pero ruidoso | La comida rica, pero había demasiado ruido para platicar. | 3", screen);
             Assert.Contains("Ana Martínez | El mejor mole de Coyoacán", screen);
-            Assert.Equal("== Ana Martínez ==", TitleOf(Tap(app, "Ana Martínez")));
+            Assert.Equal("== Ana Martínez ==", TitleOf(app.Tap("Ana Martínez")));
         }
 
         [Fact]
         public void GalleryPagesThroughThePhotosAndAPhotoOpensFullSize()
         {
             using var app = AppHarness.Start();
-            Tap(app, "La Casona de Coyoacán");
+            app.Tap("La Casona de Coyoacán");
 
-            string screen = Tap(app, "Galería");
+            string screen = app.Tap("Galería");
             Assert.Contains("image: https://media.example/img/ana-mole.jpg", screen);
             Assert.Contains("Foto en\nLa Casona de Coyoacán", screen.Replace("\r", ""));
-            Assert.Contains("bruno-enchiladas.jpg", Tap(app, "adelante.png"));
-            Assert.Contains("ana-mole.jpg", Tap(app, "atras.png"));
+            Assert.Contains("bruno-enchiladas.jpg", app.Tap("adelante.png"));
+            Assert.Contains("ana-mole.jpg", app.Tap("atras.png"));
 
             app.Phone.Do("back");
-            screen = Tap(app, "lacasona-salon.jpg");
+            screen = app.Tap("lacasona-salon.jpg");
             Assert.Equal("== Imagen ==", TitleOf(screen));
             Assert.Contains("lacasona-salon.jpg", screen);
         }
@@ -146,42 +141,42 @@ namespace QuavoFen.Tests
         public void RestaurantWithoutPhotosShowsTheEmptyGallery()
         {
             using var app = AppHarness.Start();
-            Assert.Contains("Este restaurant aún no tiene fotos", Tap(app, "Sushi Kaizen"));
-            Assert.Contains("No tienes fotos aún", Tap(app, "Galería"));
+            Assert.Contains("Este restaurant aún no tiene fotos", app.Tap("Sushi Kaizen"));
+            Assert.Contains("No tienes fotos aún", app.Tap("Galería"));
         }
 
         [Fact]
         public void PromotionsLoadMoreAndACouponIsSavedOnce()
         {
             using var app = AppHarness.Start(Ana);
-            Tap(app, "La Casona de Coyoacán");
+            app.Tap("La Casona de Coyoacán");
 
-            string screen = Tap(app, "Promociones");
+            string screen = app.Tap("Promociones");
             Assert.Contains("2x1 en margaritas", screen);
             Assert.DoesNotContain("Cumpleañero gratis", screen);
-            Assert.Contains("Cumpleañero gratis", Tap(app, "Ver más promociones"));
+            Assert.Contains("Cumpleañero gratis", app.Tap("Ver más promociones"));
 
-            Tap(app, "Cumpleañero gratis");
+            app.Tap("Cumpleañero gratis");
             Assert.Contains("Se ha guardado tu cupón", app.Phone.Do("Guardar Cupón"));
-            Tap(app, "Aceptar");
-            Tap(app, "Cumpleañero gratis");
+            app.Tap("Aceptar");
+            app.Tap("Cumpleañero gratis");
             Assert.Contains("este cupón ya está guardado", app.Phone.Do("Guardar Cupón"));
             app.Phone.Do("Aceptar");
-            Assert.Equal("== Restaurant ==", TitleOf(Tap(app, "] X")));
+            Assert.Equal("== Restaurant ==", TitleOf(app.Tap("] X")));
         }
 
         [Fact]
         public void ACouponIsUsedOnce()
         {
             using var app = AppHarness.Start(Ana);
-            Tap(app, "La Casona de Coyoacán");
-            Tap(app, "Promociones");
+            app.Tap("La Casona de Coyoacán");
+            app.Tap("Promociones");
 
-            Tap(app, "15% en pozole");
+            app.Tap("15% en pozole");
             app.Phone.Do("Utilizar Cupón");
             Assert.Contains("¡Cupón utilizado correctamente!", app.Phone.Do("Sí, usar cupón"));
-            Tap(app, "Aceptar");
-            Tap(app, "15% en pozole");
+            app.Tap("Aceptar");
+            app.Tap("15% en pozole");
             app.Phone.Do("Utilizar Cupón");
             Assert.Contains("¡Ya has utilizado este Cupón!", app.Phone.Do("Sí, usar cupón"));
         }
@@ -190,14 +185,14 @@ namespace QuavoFen.Tests
         public void DirectionsGoToTheMaps()
         {
             using var app = AppHarness.Start();
-            Tap(app, "La Casona de Coyoacán");
+            app.Tap("La Casona de Coyoacán");
 
             TextWriter console = Console.Out;
             var printed = new StringWriter();
             Console.SetOut(printed);
             try
             {
-                Tap(app, "Cómo llegar");
+                app.Tap("Cómo llegar");
             }
             finally
             {
@@ -210,18 +205,18 @@ namespace QuavoFen.Tests
         public void ScannedRestaurantOpensAndItsSurveyIsStored()
         {
             using var app = AppHarness.Start(Diego);
-            Tap(app, "Escanear QR");
+            app.Tap("Escanear QR");
             string screen = app.Phone.Do("scan https://qr.example/r/emp-la-casona");
             Assert.Equal("== Restaurant ==", TitleOf(screen));
 
-            screen = Tap(app, "Cara verde");
+            screen = app.Tap("Cara verde");
             Assert.Contains("picker \"Comida\": (0) Cara roja, (1) Cara naranja, (2) Cara amarilla, (3) Cara verde = Cara verde", screen);
             app.Phone.Do("pick " + app.Phone.Find("picker \"Servicio\"") + " 3");
             app.Phone.Do("pick " + app.Phone.Find("picker \"Ambiente\"") + " 3");
             app.Phone.Do("pick " + app.Phone.Find("picker \"Precio\"") + " 1");
             app.Phone.Do("type " + app.Phone.Find("entry \"Título\"") + " Muy buena cena");
             app.Phone.Do("pick " + app.Phone.Find("picker \"Mesero\"") + " 1");
-            Assert.Contains("Tu encuesta se ha enviado", Tap(app, "Enviar encuesta"));
+            Assert.Contains("Tu encuesta se ha enviado", app.Tap("Enviar encuesta"));
 
             var opinion = app.Get<JArray>("restaurant/getComments/emp-la-casona").First(o => (string)o["IdCliente"] == "cli-diego");
             Assert.Equal("Muy buena cena", (string)opinion["TituloComentario"]);
@@ -232,11 +227,11 @@ namespace QuavoFen.Tests
         public void ScanRefusesAnUnknownRestaurantAndASecondSurvey()
         {
             using var app = AppHarness.Start(Ana);
-            Tap(app, "Escanear QR");
+            app.Tap("Escanear QR");
             Assert.Contains("Esta empresa no existe", app.Phone.Do("scan https://qr.example/r/emp-nada"));
-            app.Phone.Do("Aceptar");
+            Assert.DoesNotContain("activity indicator: running", app.Phone.Do("Aceptar"));
 
-            Tap(app, "Escanear QR");
+            app.Tap("Escanear QR");
             Assert.Contains("Ya has encuestado este restaurant", app.Phone.Do("scan emp-la-casona"));
         }
 
@@ -244,10 +239,10 @@ namespace QuavoFen.Tests
         public void AnonymousSurveyNeedsEveryFace()
         {
             using var app = AppHarness.Start(Ana);
-            Tap(app, "La Casona Polanco");
-            Tap(app, "Contestar encuesta");
+            app.Tap("La Casona Polanco");
+            app.Tap("Contestar encuesta");
 
-            Assert.Contains("Elige una cara para cada pregunta", Tap(app, "Enviar encuesta"));
+            Assert.Contains("Elige una cara para cada pregunta", app.Tap("Enviar encuesta"));
             app.Phone.Do("Aceptar");
             foreach (string pregunta in new[] { "Comida", "Servicio", "Ambiente", "Precio" })
             {
@@ -255,7 +250,7 @@ namespace QuavoFen.Tests
             }
             app.Phone.Do("type " + app.Phone.Find("entry \"Título\"") + " Sin firma");
             app.Phone.Do("toggle " + app.Phone.Find("switch"));
-            Assert.Contains("Tu encuesta se ha enviado", Tap(app, "Enviar encuesta"));
+            Assert.Contains("Tu encuesta se ha enviado", app.Tap("Enviar encuesta"));
 
             Assert.Contains(app.Get<JArray>("clienteempresa/ReviewsAnonimos/emp-casona-polanco/0"), o => (string)o["tituloComentario"] == "Sin firma");
             Assert.DoesNotContain(app.Get<JArray>("restaurant/getComments/emp-casona-polanco"), o => (string)o["IdCliente"] == "cli-ana");

@@ -656,6 +656,7 @@ namespace QuavoFen.ViewModels
                                     }
                                     else
                                     {
+                                        this.IsRunning = false;
                                         await pageService.ShowDialogMessage("Alto", $"Esta empresa no existe");
                                     }
                                 }
