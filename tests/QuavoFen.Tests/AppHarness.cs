@@ -57,6 +57,47 @@ namespace QuavoFen.Tests
             return JsonConvert.DeserializeObject<T>(http.GetStringAsync(Api + "api/" + path).GetAwaiter().GetResult());
         }
 
+        /// <summary>
+        /// Taps the first element whose line holds text, lets the app run for the given seconds,
+        /// and returns the screen.
+        /// </summary>
+        public string Tap(string text, double seconds = 0)
+        {
+            Phone.Do("tap " + Phone.Find(text));
+            if (seconds > 0)
+            {
+                Phone.Wait(seconds);
+            }
+            return Phone.Screen;
+        }
+
+        /// <summary>
+        /// Types text into the entry or editor whose line holds placeholder.
+        /// </summary>
+        public void Type(string placeholder, string text)
+        {
+            Phone.Do("type " + Phone.Find(placeholder) + " " + text);
+        }
+
+        /// <summary>
+        /// What the device printed while the action ran (URIs, maps, push subscriptions).
+        /// </summary>
+        public static string Printed(Action action)
+        {
+            TextWriter console = Console.Out;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString();
+        }
+
         public string Setting(string key)
         {
             return CrossSettings.Current.GetValueOrDefault(key, string.Empty);

@@ -21,37 +21,6 @@ namespace QuavoFen.Tests
     {
         static readonly (string, string)[] Ana = { ("StoreUserEmail", "ana@correo.mx"), ("StoreUserPassword", "Ana12345") };
 
-        static string Tap(AppHarness app, string text)
-        {
-            app.Phone.Do("tap " + app.Phone.Find(text));
-            app.Phone.Wait(1);
-            return app.Phone.Screen;
-        }
-
-        static void Type(AppHarness app, string placeholder, string text)
-        {
-            app.Phone.Do("type " + app.Phone.Find(placeholder) + " " + text);
-        }
-
-        /// <summary>
-        /// What the device printed while the action ran (URIs handed to other apps).
-        /// </summary>
-        static string Printed(Action action)
-        {
-            TextWriter console = Console.Out;
-            var output = new StringWriter();
-            Console.SetOut(output);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            return output.ToString();
-        }
-
         static void Stop(WebApplication server)
         {
             server.StopAsync().GetAwaiter().GetResult();
@@ -81,8 +50,8 @@ namespace QuavoFen.Tests
             Assert.Contains("Café Aurora", screen);
             Assert.Contains("button: Mariscos", screen);
             Assert.Contains("El mejor mole de Coyoacán", screen);
-            Assert.Contains("open URI mailto:", Printed(() => app.Phone.Do("tap " + app.Phone.Find("correo"))));
-            Assert.Contains("open URI sms:", Printed(() => app.Phone.Do("tap " + app.Phone.Find("SMS"))));
+            Assert.Contains("open URI mailto:", AppHarness.Printed(() => app.Phone.Do("tap " + app.Phone.Find("correo"))));
+            Assert.Contains("open URI sms:", AppHarness.Printed(() => app.Phone.Do("tap " + app.Phone.Find("SMS"))));
         }
 
         [Fact]
@@ -116,15 +85,15 @@ namespace QuavoFen.Tests
         {
             using var app = AppHarness.Start();
 
-            Assert.Contains("La Casona Roma", Tap(app, "button: Mexicana"));
+            Assert.Contains("La Casona Roma", app.Tap("button: Mexicana", 1));
             app.Phone.Do("back");
-            Assert.Contains("No hay restaurantes en esta categoría", Tap(app, "button: Mariscos"));
+            Assert.Contains("No hay restaurantes en esta categoría", app.Tap("button: Mariscos", 1));
             app.Phone.Do("back");
-            Assert.StartsWith("== Restaurant ==", Tap(app, "Sushi Kaizen"));
+            Assert.StartsWith("== Restaurant ==", app.Tap("Sushi Kaizen", 1));
             app.Phone.Do("back");
-            Assert.StartsWith("== Carla Gómez ==", Tap(app, "carla.jpg"));
+            Assert.StartsWith("== Carla Gómez ==", app.Tap("carla.jpg", 1));
             app.Phone.Do("back");
-            Tap(app, "camara.png");
+            app.Tap("camara.png", 1);
             app.Phone.Do("scan https://recommender.example/r/emp-trattoria-nonna");
             app.Phone.Wait(1);
             Assert.Contains("Trattoria della Nonna", app.Phone.Screen);
@@ -134,33 +103,33 @@ namespace QuavoFen.Tests
         public void SearchListsRestaurantsAndRecommenders()
         {
             using var app = AppHarness.Start();
-            Tap(app, "Buscar Restaurant");
+            app.Tap("Buscar Restaurant", 1);
 
-            Type(app, "Restaurant o recommender", "cas");
+            app.Type("Restaurant o recommender", "cas");
             Assert.DoesNotContain("cell:", app.Phone.Screen);
-            Type(app, "Restaurant o recommender", "zzzz");
+            app.Type("Restaurant o recommender", "zzzz");
             app.Phone.Wait(1);
             Assert.Contains("No se encontraron resultados", app.Phone.Screen);
-            Type(app, "Restaurant o recommender", "ana mart");
+            app.Type("Restaurant o recommender", "ana mart");
             app.Phone.Wait(1);
-            Assert.StartsWith("== Ana Martínez ==", Tap(app, "Ana Martínez"));
+            Assert.StartsWith("== Ana Martínez ==", app.Tap("Ana Martínez", 1));
             app.Phone.Do("back");
-            Type(app, "Restaurant o recommender", "casona");
+            app.Type("Restaurant o recommender", "casona");
             app.Phone.Wait(1);
-            Assert.StartsWith("== Restaurant ==", Tap(app, "La Casona Polanco"));
+            Assert.StartsWith("== Restaurant ==", app.Tap("La Casona Polanco", 1));
             app.Phone.Do("back");
-            Assert.Contains("Mejores restaurantes", Tap(app, "Regresar"));
+            Assert.Contains("Mejores restaurantes", app.Tap("Regresar", 1));
         }
 
         [Fact]
         public void SignInOpensTheHomeAndIsSaved()
         {
             using var app = AppHarness.Start();
-            Tap(app, "Iniciar Sesión");
-            Type(app, "Ingresa tu email", "ana@correo.mx");
-            Type(app, "Ingresa tu contraseña", "Ana12345");
+            app.Tap("Iniciar Sesión", 1);
+            app.Type("Ingresa tu email", "ana@correo.mx");
+            app.Type("Ingresa tu contraseña", "Ana12345");
 
-            Assert.Contains("Ana Martínez este es tu resumen", Tap(app, "Entrar"));
+            Assert.Contains("Ana Martínez este es tu resumen", app.Tap("Entrar", 1));
             Assert.Equal("ana@correo.mx", app.Setting("StoreUserEmail"));
             Assert.Equal("", app.Setting("StoreUserType"));
         }
@@ -169,11 +138,11 @@ namespace QuavoFen.Tests
         public void OwnerSignInOpensThePanelAndSavesTheType()
         {
             using var app = AppHarness.Start();
-            Tap(app, "Iniciar Sesión");
-            Type(app, "Ingresa tu email", "dueno@lacasona.mx");
-            Type(app, "Ingresa tu contraseña", "Casona2026");
+            app.Tap("Iniciar Sesión", 1);
+            app.Type("Ingresa tu email", "dueno@lacasona.mx");
+            app.Type("Ingresa tu contraseña", "Casona2026");
 
-            Assert.StartsWith("== Panel Admin ==", Tap(app, "Entrar"));
+            Assert.StartsWith("== Panel Admin ==", app.Tap("Entrar", 1));
             Assert.NotEqual("", app.Setting("StoreUserType"));
         }
 
@@ -181,13 +150,13 @@ namespace QuavoFen.Tests
         public void SignInRefusesAnEmptyFieldAndAWrongPassword()
         {
             using var app = AppHarness.Start();
-            Tap(app, "Iniciar Sesión");
-            Type(app, "Ingresa tu email", "ana@correo.mx");
+            app.Tap("Iniciar Sesión", 1);
+            app.Type("Ingresa tu email", "ana@correo.mx");
 
-            Assert.Contains("Debes escribir tu email y tu contraseña", Tap(app, "Entrar"));
+            Assert.Contains("Debes escribir tu email y tu contraseña", app.Tap("Entrar", 1));
             app.Phone.Do("Aceptar");
-            Type(app, "Ingresa tu contraseña", "Ana00000");
-            Assert.Contains("Email o contraseña incorrectos", Tap(app, "Entrar"));
+            app.Type("Ingresa tu contraseña", "Ana00000");
+            Assert.Contains("Email o contraseña incorrectos", app.Tap("Entrar", 1));
             app.Phone.Do("Aceptar");
             Assert.StartsWith("== Iniciar Sesión ==", app.Phone.Screen);
             Assert.Equal("", app.Setting("StoreUserEmail"));
@@ -197,22 +166,22 @@ namespace QuavoFen.Tests
         public void NewAccountIsStoredAndSignedIn()
         {
             using var app = AppHarness.Start();
-            Tap(app, "Iniciar Sesión");
-            Tap(app, "Crear cuenta");
+            app.Tap("Iniciar Sesión", 1);
+            app.Tap("Crear cuenta", 1);
             app.Phone.Do("back");
             Assert.StartsWith("== Iniciar Sesión ==", app.Phone.Screen);
-            Tap(app, "Crear cuenta");
-            Assert.Contains("open https://", Printed(() => app.Phone.Do("tap " + app.Phone.Find("Terminos"))));
-            Type(app, "Ingresa tu nombre", "Eva Torres");
-            Type(app, "Ingresa tu contraseña", "Eva12345");
+            app.Tap("Crear cuenta", 1);
+            Assert.Contains("open https://", AppHarness.Printed(() => app.Phone.Do("tap " + app.Phone.Find("Terminos"))));
+            app.Type("Ingresa tu nombre", "Eva Torres");
+            app.Type("Ingresa tu contraseña", "Eva12345");
 
-            Assert.Contains("Debes escribir tu nombre, tu email y tu contraseña", Tap(app, "Registrarse"));
+            Assert.Contains("Debes escribir tu nombre, tu email y tu contraseña", app.Tap("Registrarse", 1));
             app.Phone.Do("Aceptar");
-            Type(app, "Ingresa tu email", "ana@correo.mx");
-            Assert.Contains("Ese email ya tiene una cuenta", Tap(app, "Registrarse"));
+            app.Type("Ingresa tu email", "ana@correo.mx");
+            Assert.Contains("Ese email ya tiene una cuenta", app.Tap("Registrarse", 1));
             app.Phone.Do("Aceptar");
-            Type(app, "Ingresa tu email", "eva@correo.mx");
-            Assert.Contains("Eva Torres este es tu resumen", Tap(app, "Registrarse"));
+            app.Type("Ingresa tu email", "eva@correo.mx");
+            Assert.Contains("Eva Torres este es tu resumen", app.Tap("Registrarse", 1));
             var stored = app.Get<JObject>("clienteExterno/getRecommender/" + app.Setting("StoreUserId"));
             Assert.Equal("eva@correo.mx", (string)stored["email"]);
         }
@@ -224,15 +193,15 @@ namespace QuavoFen.Tests
             try
             {
                 Environment.SetEnvironmentVariable("QUAVOFEN_LOCATION", "19.43,-99.13");
-                string screen = Tap(app, "Restaurantes cercanos");
+                string screen = app.Tap("Restaurantes cercanos", 1);
                 Assert.True(screen.IndexOf("La Casona de Coyoacán") < screen.IndexOf("La Casona Polanco"));
                 Assert.DoesNotContain("Sushi Kaizen", screen);
-                Assert.StartsWith("== Restaurant ==", Tap(app, "El Fogón Norteño"));
+                Assert.StartsWith("== Restaurant ==", app.Tap("El Fogón Norteño", 1));
 
                 app.Phone.Do("back");
                 app.Phone.Do("back");
                 Environment.SetEnvironmentVariable("QUAVOFEN_LOCATION", "0,0");
-                Assert.Contains("No se encontraron restaurantes cerca de tu zona", Tap(app, "Restaurantes cercanos"));
+                Assert.Contains("No se encontraron restaurantes cerca de tu zona", app.Tap("Restaurantes cercanos", 1));
             }
             finally
             {

@@ -18,18 +18,6 @@ namespace QuavoFen.Tests
         static readonly (string, string)[] Ana = { ("StoreUserEmail", "ana@correo.mx"), ("StoreUserPassword", "Ana12345") };
         static readonly (string, string)[] Diego = { ("StoreUserEmail", "diego@correo.mx"), ("StoreUserPassword", "Diego123") };
 
-        static string Tap(AppHarness app, string text)
-        {
-            app.Phone.Do("tap " + app.Phone.Find(text));
-            app.Phone.Wait(1);
-            return app.Phone.Screen;
-        }
-
-        static void Type(AppHarness app, string placeholder, string text)
-        {
-            app.Phone.Do("type " + app.Phone.Find(placeholder) + " " + text);
-        }
-
         static string TitleOf(string screen)
         {
             return screen.Split('\n')[0].Trim();
@@ -55,22 +43,22 @@ namespace QuavoFen.Tests
             }
             Assert.DoesNotContain("Cargando..", screen);
 
-            Assert.Contains("Calle 5 de Mayo 12", Tap(app, "Café Aurora"));
+            Assert.Contains("Calle 5 de Mayo 12", app.Tap("Café Aurora", 1));
             app.Phone.Do("back");
-            Assert.Equal("== Mexicana ==", TitleOf(Tap(app, "button: Mexicana")));
+            Assert.Equal("== Mexicana ==", TitleOf(app.Tap("button: Mexicana", 1)));
             app.Phone.Do("back");
-            Assert.Equal("== Carla Gómez ==", TitleOf(Tap(app, "img/carla.jpg")));
+            Assert.Equal("== Carla Gómez ==", TitleOf(app.Tap("img/carla.jpg", 1)));
         }
 
         [Fact]
         public void FounderCommentNeedsTextThenMakesTheUserAFounder()
         {
             using var app = AppHarness.Start(Ana);
-            Assert.Contains("Debes de escribir tu comentario", Tap(app, "Enviar comentario"));
+            Assert.Contains("Debes de escribir tu comentario", app.Tap("Enviar comentario", 1));
             app.Phone.Do("Aceptar");
 
-            Type(app, "Tu comentario", "Me encanta la app");
-            string screen = Tap(app, "Enviar comentario");
+            app.Type("Tu comentario", "Me encanta la app");
+            string screen = app.Tap("Enviar comentario", 1);
 
             Assert.Contains("¡Ya eres fundador!", screen);
             Assert.DoesNotContain("Tu comentario", screen);
@@ -82,10 +70,10 @@ namespace QuavoFen.Tests
         public void FounderCommentBoxStaysWhenTheServerIsGone()
         {
             var app = AppHarness.Start(Ana);
-            Type(app, "Tu comentario", "Me encanta la app");
+            app.Type("Tu comentario", "Me encanta la app");
             app.Dispose();
 
-            string screen = Tap(app, "Enviar comentario");
+            string screen = app.Tap("Enviar comentario", 1);
             Assert.Contains("editor \"Tu comentario\": Me encanta la app", screen);
             Assert.DoesNotContain("¡Ya eres fundador!", screen);
         }
@@ -106,9 +94,9 @@ namespace QuavoFen.Tests
             app.Phone.Wait(6);
             Assert.Contains("Diego Ruiz te sigue", app.Phone.Screen);
 
-            Assert.Contains("Cerveza de cortesía: Con cualquier corte.", Tap(app, "Nueva promoción en El Fogón Norteño"));
+            Assert.Contains("Cerveza de cortesía: Con cualquier corte.", app.Tap("Nueva promoción en El Fogón Norteño", 1));
             app.Phone.Do("back");
-            Assert.Equal("== Bruno Sánchez ==", TitleOf(Tap(app, "Bruno Sánchez te sigue")));
+            Assert.Equal("== Bruno Sánchez ==", TitleOf(app.Tap("Bruno Sánchez te sigue", 1)));
             var seen = app.Get<JArray>("notificacion/ByRecommender/cli-ana").Single(n => (string)n["idNotificacion"] == "noti-ana-1");
             Assert.False((bool)seen["Vista"]);
         }
@@ -117,10 +105,10 @@ namespace QuavoFen.Tests
         public void SignOutCanBeCancelledAndClearsTheSavedUser()
         {
             using var app = AppHarness.Start(Ana);
-            Tap(app, "Cerrar sesión");
+            app.Tap("Cerrar sesión", 1);
             Assert.Equal("== Inicio ==", TitleOf(app.Phone.Do("cancelar")));
 
-            Tap(app, "Cerrar sesión");
+            app.Tap("Cerrar sesión", 1);
             Assert.Contains("Mejores restaurantes", app.Phone.Do("cerrar sesion"));
             Assert.Equal("", app.Setting("StoreUserEmail"));
             Assert.Equal("", app.Setting("StoreUserPassword"));
@@ -130,7 +118,7 @@ namespace QuavoFen.Tests
         public void MyPhotosOpensTheGalleryOfTheUsersPhotos()
         {
             using var app = AppHarness.Start(Ana);
-            string screen = Tap(app, "Mis fotos");
+            string screen = app.Tap("Mis fotos", 1);
 
             Assert.Contains("image: https://media.example/img/ana-", screen);
             Assert.Contains("Ana Martínez", screen);
@@ -140,14 +128,14 @@ namespace QuavoFen.Tests
         public void SavedCouponIsUsedOnce()
         {
             using var app = AppHarness.Start(Ana);
-            string screen = Tap(app, "Mis cupones");
+            string screen = app.Tap("Mis cupones", 1);
             Assert.Contains("Desayuno completo $129", screen);
             Assert.Contains("Parrillada para 4 -20%", screen);
 
-            Tap(app, "Usar cupón");
+            app.Tap("Usar cupón", 1);
             Assert.Contains("¡Cupón utilizado correctamente!", app.Phone.Do("Sí, usar cupón"));
             app.Phone.Do("back");
-            Tap(app, "Usar cupón");
+            app.Tap("Usar cupón", 1);
             Assert.Contains("¡Ya has utilizado este Cupón!", app.Phone.Do("Sí, usar cupón"));
         }
 
@@ -156,19 +144,19 @@ namespace QuavoFen.Tests
         {
             using var app = AppHarness.Start(Ana);
 
-            Assert.Equal("== Amigos ==", TitleOf(Tap(app, "button: Amigos")));
+            Assert.Equal("== Amigos ==", TitleOf(app.Tap("button: Amigos", 1)));
         }
 
         [Fact]
         public void MyReviewsPageThroughTheUsersReviews()
         {
             using var app = AppHarness.Start(Ana);
-            string screen = Tap(app, "Mis reviews");
+            string screen = app.Tap("Mis reviews", 1);
             Assert.Contains("La Casona de Coyoacán | El mejor mole de Coyoacán | 2026-11-20 | El mole poblano", screen);
             Assert.Contains("image: https://media.example/img/ana-mole.jpg", screen);
             Assert.DoesNotContain("Pasta fresca de verdad", screen);
 
-            screen = Tap(app, "Ver más opiniones");
+            screen = app.Tap("Ver más opiniones", 1);
             Assert.Contains("Pasta fresca de verdad", screen);
             Assert.DoesNotContain("Ver más opiniones", screen);
         }
@@ -177,37 +165,37 @@ namespace QuavoFen.Tests
         public void MyFavouritesListsThemAndOpensOne()
         {
             using var app = AppHarness.Start(Ana);
-            string screen = Tap(app, "Mis favoritos");
+            string screen = app.Tap("Mis favoritos", 1);
             Assert.Contains("El Fogón Norteño", screen);
             Assert.Contains("Café Aurora", screen);
 
-            Assert.Contains("Calle 5 de Mayo 12", Tap(app, "Café Aurora"));
+            Assert.Contains("Calle 5 de Mayo 12", app.Tap("Café Aurora", 1));
         }
 
         [Fact]
         public void UserWithNothingSeesEmptyReviewsAndFavourites()
         {
             using var app = AppHarness.Start(Diego);
-            Assert.Contains("No tienes  reviews", Tap(app, "Mis reviews"));
+            Assert.Contains("No tienes  reviews", app.Tap("Mis reviews", 1));
             app.Phone.Do("back");
-            Assert.Contains("No tienes restaurantes favoritos", Tap(app, "Mis favoritos"));
+            Assert.Contains("No tienes restaurantes favoritos", app.Tap("Mis favoritos", 1));
         }
 
         [Fact]
         public void RegisterRestaurantLooksTheNameUpThenStoresItOnce()
         {
             using var app = AppHarness.Start(Ana);
-            Tap(app, "Registrar un restaurante");
-            Type(app, "Nombre del restaurant", "Casona");
-            Assert.Contains("La Casona Roma", Tap(app, "Continuar"));
-            Assert.Contains("Colima 210", Tap(app, "La Casona Roma"));
+            app.Tap("Registrar un restaurante", 1);
+            app.Type("Nombre del restaurant", "Casona");
+            Assert.Contains("La Casona Roma", app.Tap("Continuar", 1));
+            Assert.Contains("Colima 210", app.Tap("La Casona Roma", 1));
             app.Phone.Do("back");
 
-            Type(app, "Nombre del restaurant", "Tacos Don Pepe");
-            Tap(app, "Continuar");
-            Assert.Contains("Debes llenar este campo *", Tap(app, "button: Registrar"));
-            Type(app, "Debes llenar este campo *", "Av. Juárez 10, Centro");
-            string screen = Tap(app, "button: Registrar");
+            app.Type("Nombre del restaurant", "Tacos Don Pepe");
+            app.Tap("Continuar", 1);
+            Assert.Contains("Debes llenar este campo *", app.Tap("button: Registrar", 1));
+            app.Type("Debes llenar este campo *", "Av. Juárez 10, Centro");
+            string screen = app.Tap("button: Registrar", 1);
 
             Assert.Contains("Tacos Don Pepe", screen);
             Assert.Contains("Av. Juárez 10, Centro", screen);

@@ -24,37 +24,6 @@ namespace QuavoFen.Tests
             return Owner("hola@cafeaurora.mx", "Aurora2026");
         }
 
-        static string Tap(AppHarness app, string text)
-        {
-            app.Phone.Do("tap " + app.Phone.Find(text));
-            app.Phone.Wait(1);
-            return app.Phone.Screen;
-        }
-
-        static void Type(AppHarness app, string placeholder, string text)
-        {
-            app.Phone.Do("type " + app.Phone.Find(placeholder) + " " + text);
-        }
-
-        /// <summary>
-        /// What the device printed while the action ran.
-        /// </summary>
-        static string Printed(Action action)
-        {
-            TextWriter console = Console.Out;
-            var output = new StringWriter();
-            Console.SetOut(output);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            return output.ToString();
-        }
-
         [Fact]
         public void PanelShowsBusinessBranchesChartsAndSections()
         {
@@ -68,7 +37,7 @@ namespace QuavoFen.Tests
             Assert.Contains("Comida | chart: Muy Malo = 1 (1) | chart: Malo = 8 (8) | chart: Bueno = 8 (8) | chart: Excelente = 9 (9)", screen);
             foreach (string section in new[] { "Reviews", "Reviews anónimos", "Meseros", "Sugerencias", "Preguntas rápidas" })
             {
-                Assert.StartsWith("== " + section + " ==", Tap(app, "button: (icon) " + section));
+                Assert.StartsWith("== " + section + " ==", app.Tap("button: (icon) " + section, 1));
                 app.Phone.Do("back");
             }
         }
@@ -77,16 +46,16 @@ namespace QuavoFen.Tests
         public void BranchShowsItsChartsAndVolverReturns()
         {
             AppHarness app = null;
-            string printed = Printed(() => app = Owner());
+            string printed = AppHarness.Printed(() => app = Owner());
             using (app)
             {
-                printed += Printed(() => Tap(app, "La Casona Roma"));
+                printed += AppHarness.Printed(() => app.Tap("La Casona Roma", 1));
                 string screen = app.Phone.Screen;
                 Assert.Contains("La Casona Roma\n[1] button: cerrar sesión", screen);
                 Assert.Contains("chart: Jun 2026 = 4 (4)", screen);
                 Assert.Equal("emp-casona-roma", app.Setting("StoreProvSucursalId"));
 
-                screen = Tap(app, "button: La Casona de Coyoacán");
+                screen = app.Tap("button: La Casona de Coyoacán", 1);
                 Assert.DoesNotContain("button: La Casona de Coyoacán", screen);
                 Assert.Contains("La Casona de Coyoacán\n[1] button: cerrar sesión", screen);
                 Assert.Contains("chart: Jun 2026 = 1.7 (2)", screen);
@@ -101,17 +70,17 @@ namespace QuavoFen.Tests
         {
             using (var aurora = Aurora())
             {
-                string basic = Tap(aurora, "(icon) Meseros");
+                string basic = aurora.Tap("(icon) Meseros", 1);
                 Assert.Contains("contrata el plan estándar o premium", basic);
                 Assert.DoesNotContain("button: +", basic);
             }
 
             using var app = Owner();
-            Assert.Contains("Juan Pérez | 2.9 | 12", Tap(app, "(icon) Meseros"));
-            Tap(app, "button: +");
-            Assert.Contains("entry \"debes llenar este campo *\"", Tap(app, "button: Crear"));
-            Type(app, "debes llenar", "Marta Ruiz");
-            Assert.Contains("Marta Ruiz | 0 | 0", Tap(app, "button: Crear"));
+            Assert.Contains("Juan Pérez | 2.9 | 12", app.Tap("(icon) Meseros", 1));
+            app.Tap("button: +", 1);
+            Assert.Contains("entry \"debes llenar este campo *\"", app.Tap("button: Crear", 1));
+            app.Type("debes llenar", "Marta Ruiz");
+            Assert.Contains("Marta Ruiz | 0 | 0", app.Tap("button: Crear", 1));
             Assert.Contains(app.Get<JArray>("clienteempresa/getEmployees/emp-la-casona"), e => (string)e["Nombre"] == "Marta Ruiz");
         }
 
@@ -119,22 +88,22 @@ namespace QuavoFen.Tests
         public void SignedReviewsPageReplyRefreshAndProfile()
         {
             using var app = Owner();
-            string screen = Tap(app, "(icon) Reviews");
+            string screen = app.Tap("(icon) Reviews", 1);
             string carla = screen.Split('\n').First(l => l.Contains("Bien pero ruidoso"));
             Assert.Equal(3, carla.Split("star.png").Length - 1);
 
-            Tap(app, "button: Responder");
+            app.Tap("button: Responder", 1);
             Assert.Contains("Debes ingresar un comentario para responder", app.Phone.Screen);
             app.Phone.Do("Aceptar");
-            Type(app, "Responder a este review", "Gracias Carla");
-            Assert.Contains("Tu respuesta: Gracias Carla", Tap(app, "button: Responder"));
+            app.Type("Responder a este review", "Gracias Carla");
+            Assert.Contains("Tu respuesta: Gracias Carla", app.Tap("button: Responder", 1));
             Assert.Equal("Gracias Carla", (string)app.Get<JArray>("clienteempresa/getcoments/emp-la-casona/0")[0]["Respuesta"]);
 
-            Assert.Contains("Cena de San Valentín", Tap(app, "button: Ver más"));
-            screen = Tap(app, "toolbar: Actualizar");
+            Assert.Contains("Cena de San Valentín", app.Tap("button: Ver más", 1));
+            screen = app.Tap("toolbar: Actualizar", 1);
             Assert.DoesNotContain("Cena de San Valentín", screen);
             Assert.Contains("Tu respuesta: Gracias Carla", screen);
-            Assert.StartsWith("== Carla Gómez ==", Tap(app, "carla.jpg"));
+            Assert.StartsWith("== Carla Gómez ==", app.Tap("carla.jpg", 1));
         }
 
         [Fact]
@@ -142,50 +111,50 @@ namespace QuavoFen.Tests
         {
             using (var app = Owner())
             {
-                string screen = Tap(app, "(icon) Reviews anónimos");
+                string screen = app.Tap("(icon) Reviews anónimos", 1);
                 Assert.Contains("Excelente servicio", screen);
                 Assert.DoesNotContain("Bonito lugar", screen);
-                screen = Tap(app, "button: Ver más");
+                screen = app.Tap("button: Ver más", 1);
                 Assert.Contains("Bonito lugar", screen);
                 Assert.Contains("Excelente servicio", screen);
-                Assert.Contains("button: Ver más (disabled)", Tap(app, "button: Ver más"));
+                Assert.Contains("button: Ver más (disabled)", app.Tap("button: Ver más", 1));
             }
 
             using var aurora = Aurora();
-            Assert.Contains("Aún no tienes reviews anónimos", Tap(aurora, "(icon) Reviews anónimos"));
+            Assert.Contains("Aún no tienes reviews anónimos", aurora.Tap("(icon) Reviews anónimos", 1));
         }
 
         [Fact]
         public void QuickQuestionsPageReplyRefreshAndProfile()
         {
             using var app = Owner();
-            Tap(app, "(icon) Preguntas rápidas");
-            Tap(app, "button: Responder");
+            app.Tap("(icon) Preguntas rápidas", 1);
+            app.Tap("button: Responder", 1);
             app.Phone.Do("Aceptar");
-            Type(app, "Responder a esta pregunta", "Sí, tenemos menú vegano");
-            Assert.Contains("¿Tienen opciones veganas? | 2026-12-08T11:00:00 | Tu respuesta: Sí, tenemos menú vegano", Tap(app, "button: Responder"));
+            app.Type("Responder a esta pregunta", "Sí, tenemos menú vegano");
+            Assert.Contains("¿Tienen opciones veganas? | 2026-12-08T11:00:00 | Tu respuesta: Sí, tenemos menú vegano", app.Tap("button: Responder", 1));
             Assert.Equal("Sí, tenemos menú vegano", (string)app.Get<JArray>("clienteempresa/RetrievePreguntasRapidas/emp-la-casona/0")[0]["respuesta"]);
 
-            Assert.Contains("¿Tienen menú infantil?", Tap(app, "button: Ver más"));
-            Assert.DoesNotContain("¿Tienen menú infantil?", Tap(app, "toolbar: Actualizar"));
-            Assert.StartsWith("== Ana Martínez ==", Tap(app, "ana.jpg"));
+            Assert.Contains("¿Tienen menú infantil?", app.Tap("button: Ver más", 1));
+            Assert.DoesNotContain("¿Tienen menú infantil?", app.Tap("toolbar: Actualizar", 1));
+            Assert.StartsWith("== Ana Martínez ==", app.Tap("ana.jpg", 1));
         }
 
         [Fact]
         public void SuggestionsPageReplyRefreshAndProfile()
         {
             using var app = Owner();
-            Tap(app, "(icon) Sugerencias");
-            Tap(app, "button: Responder");
+            app.Tap("(icon) Sugerencias", 1);
+            app.Tap("button: Responder", 1);
             Assert.Contains("Debes ingresar un comentario para responder", app.Phone.Screen);
             app.Phone.Do("Aceptar");
-            Type(app, "Responder a esta sugerencia", "Ya la bajamos");
-            Assert.Contains("Bajen un poco la música en la tarde. | 2026-12-07 | Tu respuesta: Ya la bajamos", Tap(app, "button: Responder"));
+            app.Type("Responder a esta sugerencia", "Ya la bajamos");
+            Assert.Contains("Bajen un poco la música en la tarde. | 2026-12-07 | Tu respuesta: Ya la bajamos", app.Tap("button: Responder", 1));
             Assert.Equal("Ya la bajamos", (string)app.Get<JArray>("clienteempresa/RetrieveSugerenciasByEmpresaId/emp-la-casona/0")[0]["respuesta"]);
 
-            Assert.Contains("Pongan la carta en braille.", Tap(app, "button: Ver más"));
-            Assert.DoesNotContain("Pongan la carta en braille.", Tap(app, "toolbar: Actualizar"));
-            Assert.StartsWith("== Carla Gómez ==", Tap(app, "carla.jpg"));
+            Assert.Contains("Pongan la carta en braille.", app.Tap("button: Ver más", 1));
+            Assert.DoesNotContain("Pongan la carta en braille.", app.Tap("toolbar: Actualizar", 1));
+            Assert.StartsWith("== Carla Gómez ==", app.Tap("carla.jpg", 1));
         }
 
         [Fact]
@@ -203,13 +172,13 @@ namespace QuavoFen.Tests
         public void SearchOpensAndSignOutConfirmsThenLands()
         {
             using var app = Owner();
-            Assert.StartsWith("== Buscar ==", Tap(app, "button: Buscar empresas"));
+            Assert.StartsWith("== Buscar ==", app.Tap("button: Buscar empresas", 1));
             app.Phone.Do("back");
 
-            Tap(app, "cerrar sesión");
+            app.Tap("cerrar sesión", 1);
             app.Phone.Do("cancelar");
             Assert.Equal("dueno@lacasona.mx", app.Setting("StoreUserEmail"));
-            Tap(app, "cerrar sesión");
+            app.Tap("cerrar sesión", 1);
             app.Phone.Do("cerrar sesion");
             app.Phone.Wait(1);
             Assert.Contains("Mejores restaurantes", app.Phone.Screen);

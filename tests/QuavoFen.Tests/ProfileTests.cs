@@ -15,19 +15,14 @@ namespace QuavoFen.Tests
             return AppHarness.Start(("StoreUserEmail", email), ("StoreUserPassword", password));
         }
 
-        static void Tap(AppHarness app, string text)
-        {
-            app.Phone.Do("tap " + app.Phone.Find(text));
-        }
-
         /// <summary>
         /// Opens a recommender's profile from the search, the way a user finds someone.
         /// </summary>
         static void OpenProfile(AppHarness app, string name)
         {
-            Tap(app, "Buscar");
+            app.Tap("Buscar");
             app.Phone.Do("type " + app.Phone.Find("Restaurant o recommender") + " " + name);
-            Tap(app, "| " + name);
+            app.Tap("| " + name);
         }
 
         [Fact]
@@ -35,7 +30,7 @@ namespace QuavoFen.Tests
         {
             using var app = SignedIn("bruno@correo.mx", "Bruno123");
 
-            Tap(app, "img/ana.jpg");
+            app.Tap("img/ana.jpg");
 
             string screen = app.Phone.Screen;
             Assert.StartsWith("== Ana Martínez ==", screen);
@@ -43,7 +38,7 @@ namespace QuavoFen.Tests
             Assert.Contains("El mejor mole de Coyoacán", screen);
             Assert.DoesNotContain("Buen desayuno", screen);
 
-            Tap(app, "Ver más opiniones");
+            app.Tap("Ver más opiniones");
 
             Assert.Contains("Buen desayuno", app.Phone.Screen);
             Assert.DoesNotContain("Ver más opiniones", app.Phone.Screen);
@@ -55,13 +50,13 @@ namespace QuavoFen.Tests
             using var app = SignedIn("ana@correo.mx", "Ana12345");
             OpenProfile(app, "Diego Ruiz");
 
-            Tap(app, "Seguir");
+            app.Tap("Seguir");
 
             Assert.True(app.Get<bool>("cliente/isFollowing/cli-ana/cli-diego"));
             Assert.Contains("(icon) Siguiendo", app.Phone.Screen);
             Assert.Equal("1", app.Get<Recommender>("clienteExterno/getRecommender/cli-diego").TotalFollowing);
 
-            Tap(app, "Siguiendo");
+            app.Tap("Siguiendo");
 
             Assert.False(app.Get<bool>("cliente/isFollowing/cli-ana/cli-diego"));
             Assert.Contains("(icon) Seguir", app.Phone.Screen);
@@ -72,14 +67,14 @@ namespace QuavoFen.Tests
         {
             using var app = SignedIn("ana@correo.mx", "Ana12345");
 
-            Tap(app, "Seguidores");
+            app.Tap("Seguidores");
 
             Assert.StartsWith("== Seguidores ==", app.Phone.Screen);
             Assert.Contains("Bruno Sánchez", app.Phone.Screen);
-            Tap(app, "Carla Gómez");
+            app.Tap("Carla Gómez");
             Assert.StartsWith("== Carla Gómez ==", app.Phone.Screen);
 
-            Tap(app, "(icon) Seguidos");
+            app.Tap("(icon) Seguidos");
 
             Assert.StartsWith("== Siguiendo ==", app.Phone.Screen);
             Assert.Contains("Ana Martínez", app.Phone.Screen);
@@ -91,7 +86,7 @@ namespace QuavoFen.Tests
             using var app = SignedIn("ana@correo.mx", "Ana12345");
             OpenProfile(app, "Diego Ruiz");
 
-            Tap(app, "(icon) Seguidores");
+            app.Tap("(icon) Seguidores");
 
             Assert.Contains("No tienes recommenders en tu lista", app.Phone.Screen);
         }
@@ -103,23 +98,23 @@ namespace QuavoFen.Tests
             string photo = Path.GetTempFileName();
             File.WriteAllBytes(photo, new byte[] { 1, 2, 3 });
             Environment.SetEnvironmentVariable("QUAVOFEN_FILES", Path.Combine(Path.GetTempPath(), "quavofen-tests", "files"));
-            Tap(app, "Editar perfil");
+            app.Tap("Editar perfil");
 
             app.Phone.Do("type " + app.Phone.Find("entry: Ana Martínez") + " ");
-            Tap(app, "Aceptar");
+            app.Tap("Aceptar");
             Assert.Contains("Debes de escribir tu nombre", app.Phone.Screen);
             app.Phone.Do("Aceptar");
 
             app.Phone.Do("type 2 Ana María");
             app.Phone.Do("pick " + app.Phone.Find("(0) Si") + " 0");
             Assert.DoesNotContain("Fecha de boda", app.Phone.Screen);
-            Tap(app, "image:");
+            app.Tap("image:");
             app.Phone.Do("photo " + photo);
-            Tap(app, "toca aqui");
-            Tap(app, "Jalisco");
-            Tap(app, "Zapopan");
+            app.Tap("toca aqui");
+            app.Tap("Jalisco");
+            app.Tap("Zapopan");
             Assert.Contains("Estado: Jalisco | Municipio: Zapopan", app.Phone.Screen);
-            Tap(app, "Aceptar");
+            app.Tap("Aceptar");
             app.Phone.Do("Aceptar");
 
             var stored = app.Get<Recommender>("clienteExterno/getRecommender/cli-ana");
@@ -131,8 +126,8 @@ namespace QuavoFen.Tests
             Assert.Contains("Ana María este es tu resumen", app.Phone.Screen);
             Assert.Contains("image: " + stored.FotoPerfil, app.Phone.Screen);
 
-            Tap(app, "Editar perfil");
-            Tap(app, "Volver");
+            app.Tap("Editar perfil");
+            app.Tap("Volver");
             Assert.StartsWith("== Inicio ==", app.Phone.Screen);
         }
     }
