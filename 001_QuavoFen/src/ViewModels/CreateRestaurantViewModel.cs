@@ -55,6 +55,8 @@ namespace QuavoFen.ViewModels
         }
 
         public ObservableCollection<Restaurant> Restaurants { get; set; } = new ObservableCollection<Restaurant>();
+        public ICommand ItemTappedCommand { get; set; }
+        public object LastTappedItem { get; set; }
 
         public CreateRestaurantViewModel()
         {

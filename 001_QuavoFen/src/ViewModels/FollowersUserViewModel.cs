@@ -46,6 +46,8 @@ namespace QuavoFen.ViewModels
         public string FollowersTipo { get; set; }
 
         public ObservableCollection<Recommender> Followers { get; set; } = new ObservableCollection<Recommender>();
+        public ICommand ItemTappedCommand { get; set; }
+        public object LastTappedItem { get; set; }
 
         public FollowersUserViewModel(string idCliente, bool siguiendo)
         {

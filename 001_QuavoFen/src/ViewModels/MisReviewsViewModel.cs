@@ -50,6 +50,8 @@ namespace QuavoFen.ViewModels
         }
 
         public ObservableCollection<Opinion> OpinionsRecommender { get; set; } = new ObservableCollection<Opinion>();
+        public ICommand ItemTappedCommand { get; set; }
+        public object LastTappedItem { get; set; }
 
         public MisReviewsViewModel(string idCliente)
         {

@@ -124,6 +124,8 @@ namespace QuavoFen.ViewModels
         }
 
         public ObservableCollection<Opinion> OpinionsRecommender { get; set; } = new ObservableCollection<Opinion>();
+        public ICommand ItemTappedCommand { get; set; }
+        public object LastTappedItem { get; set; }
         #endregion
 
         #region Constructor

@@ -26,6 +26,8 @@ namespace QuavoFen.ViewModels
     {
         public ObservableCollection<Sucursal> Sucursales { get; set; } = new ObservableCollection<Sucursal>();
         public ObservableCollection<CalifCategoriaRestaurant> CalifCategories { get; set; } = new ObservableCollection<CalifCategoriaRestaurant>();
+        public ICommand ItemTappedCommand { get; set; }
+        public object LastTappedItem { get; set; }
 
         public ObservableCollection<RankingReview> RankingReview { get; set; } = new ObservableCollection<RankingReview>();
         public ObservableCollection<Notificacion> Notificaciones { get; set; } = new ObservableCollection<Notificacion>();
