@@ -36,17 +36,6 @@ namespace QuavoFen.Api
             var app = builder.Build();
             var store = Store.Load(Path.Combine(AppContext.BaseDirectory, "seed.json"));
 
-            // The app sometimes builds "base/" + "/api/...": treat "//" as "/".
-            app.Use((context, next) =>
-            {
-                string path = context.Request.Path.Value ?? "";
-                while (path.Contains("//"))
-                {
-                    path = path.Replace("//", "/");
-                }
-                context.Request.Path = path;
-                return next(context);
-            });
             app.UseRouting();
 
             app.MapPost("/token", async (HttpRequest req) =>
