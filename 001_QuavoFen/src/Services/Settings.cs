@@ -8,11 +8,11 @@ namespace QuavoFen.Services
     /// </summary>
     public static class Settings
     {
-        private static ISettings AppSettings => CrossSettings.Current;
+        private static ISettings Preferences => CrossSettings.Current;
 
-        private static string Get(string key) => AppSettings.GetValueOrDefault(key, string.Empty);
+        private static string Get(string key) => Preferences.GetValueOrDefault(key, string.Empty);
 
-        private static void Set(string key, string value) => AppSettings.AddOrUpdateValue(key, value);
+        private static void Set(string key, string value) => Preferences.AddOrUpdateValue(key, value);
 
         public static string StoreUserId { get => Get(nameof(StoreUserId)); set => Set(nameof(StoreUserId), value); }
         public static string StoreUserEmail { get => Get(nameof(StoreUserEmail)); set => Set(nameof(StoreUserEmail), value); }

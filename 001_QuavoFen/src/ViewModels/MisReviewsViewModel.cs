@@ -50,8 +50,6 @@ namespace QuavoFen.ViewModels
         }
 
         public ObservableCollection<Opinion> OpinionsRecommender { get; set; } = new ObservableCollection<Opinion>();
-        public ICommand ItemTappedCommand { get; set; }
-        public object LastTappedItem { get; set; }
 
         public MisReviewsViewModel(string idCliente)
         {
