@@ -24,6 +24,16 @@ namespace QuavoFen.Tests
             return Owner("hola@cafeaurora.mx", "Aurora2026");
         }
 
+        /// <summary>
+        /// Pulls the list down and lets the reload arrive.
+        /// </summary>
+        static string Pull(AppHarness app)
+        {
+            app.Phone.Do("refresh");
+            app.Phone.Wait(1);
+            return app.Phone.Screen;
+        }
+
         [Fact]
         public void PanelShowsBusinessBranchesChartsAndSections()
         {
@@ -100,7 +110,7 @@ namespace QuavoFen.Tests
             Assert.Equal("Gracias Carla", (string)app.Get<JArray>("clienteempresa/getcoments/emp-la-casona/0")[0]["Respuesta"]);
 
             Assert.Contains("Cena de San Valentín", app.Tap("button: Ver más", 1));
-            screen = app.Tap("toolbar: Actualizar", 1);
+            screen = Pull(app);
             Assert.DoesNotContain("Cena de San Valentín", screen);
             Assert.Contains("Tu respuesta: Gracias Carla", screen);
             Assert.StartsWith("== Carla Gómez ==", app.Tap("carla.jpg", 1));
@@ -136,7 +146,7 @@ namespace QuavoFen.Tests
             Assert.Equal("Sí, tenemos menú vegano", (string)app.Get<JArray>("clienteempresa/RetrievePreguntasRapidas/emp-la-casona/0")[0]["respuesta"]);
 
             Assert.Contains("¿Tienen menú infantil?", app.Tap("button: Ver más", 1));
-            Assert.DoesNotContain("¿Tienen menú infantil?", app.Tap("toolbar: Actualizar", 1));
+            Assert.DoesNotContain("¿Tienen menú infantil?", Pull(app));
             Assert.StartsWith("== Ana Martínez ==", app.Tap("ana.jpg", 1));
         }
 
@@ -153,7 +163,7 @@ namespace QuavoFen.Tests
             Assert.Equal("Ya la bajamos", (string)app.Get<JArray>("clienteempresa/RetrieveSugerenciasByEmpresaId/emp-la-casona/0")[0]["respuesta"]);
 
             Assert.Contains("Pongan la carta en braille.", app.Tap("button: Ver más", 1));
-            Assert.DoesNotContain("Pongan la carta en braille.", app.Tap("toolbar: Actualizar", 1));
+            Assert.DoesNotContain("Pongan la carta en braille.", Pull(app));
             Assert.StartsWith("== Carla Gómez ==", app.Tap("carla.jpg", 1));
         }
 

@@ -108,7 +108,7 @@ namespace QuavoFen.Tests
         }
 
         [Fact]
-        public void CommentsListTheReviewsAndOpenTheAuthor()
+        public void CommentsListTheReviewsRefreshAndOpenTheAuthor()
         {
             using var app = AppHarness.Start();
             app.Tap("La Casona de Coyoacán");
@@ -116,6 +116,8 @@ namespace QuavoFen.Tests
             string screen = app.Tap("Comentarios");
             Assert.Contains("Carla Gómez | Bien pero ruidoso | La comida rica, pero había demasiado ruido para platicar. | 3", screen);
             Assert.Contains("Ana Martínez | El mejor mole de Coyoacán", screen);
+            string refreshed = app.Phone.Do("refresh");
+            Assert.Equal(2, refreshed.Split("Bien pero ruidoso").Length);
             Assert.Equal("== Ana Martínez ==", TitleOf(app.Tap("Ana Martínez")));
         }
 

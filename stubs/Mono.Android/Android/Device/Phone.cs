@@ -16,7 +16,7 @@ namespace Android.Device
 {
     /// <summary>
     /// A phone running one app: starts its launcher activity, shows the screen as text and takes
-    /// commands (tap N, type N text, pick N i, toggle N, date N yyyy-MM-dd, tab N, back, scan TEXT,
+    /// commands (tap N, type N text, pick N i, toggle N, date N yyyy-MM-dd, tab N, back, refresh, scan TEXT,
     /// photo PATH, wait SECONDS, show, quit) or, while a dialog is open, the answer to it.
     /// </summary>
     public sealed class Phone
@@ -111,6 +111,9 @@ namespace Android.Device
                     break;
                 case "back":
                     Run(Back);
+                    break;
+                case "refresh":
+                    Run(Refresh());
                     break;
                 case "scan":
                     Run(Scan(rest));
@@ -449,6 +452,31 @@ namespace Android.Device
                 return;
             }
             Console.WriteLine("[launcher] back: the app goes to the background");
+        }
+
+        /// <summary>
+        /// Pulls down the first list on the page in front that refreshes when pulled.
+        /// </summary>
+        Action Refresh()
+        {
+            ListView list = Lists(Pages().Last()).FirstOrDefault(l => l.IsPullToRefreshEnabled && l.IsVisible)
+                ?? throw Error("No list on the screen refreshes when pulled.");
+            return list.BeginRefresh;
+        }
+
+        static IEnumerable<ListView> Lists(Element element)
+        {
+            if (element is ListView list)
+            {
+                yield return list;
+            }
+            foreach (Element child in ((IElementController)element).LogicalChildren)
+            {
+                foreach (ListView inner in Lists(child))
+                {
+                    yield return inner;
+                }
+            }
         }
 
         /// <summary>
