@@ -1,11 +1,11 @@
 // Stand-in for the ImageCircle.Forms.Plugin package: an image shown in a circle with a
-// border. Nothing is drawn; it is an Image with the border's colour, thickness and fill.
+// border. Nothing is drawn; it is an Image with the border's colour and thickness.
 using Xamarin.Forms;
 
 namespace ImageCircle.Forms.Plugin.Abstractions
 {
     /// <summary>
-    /// An image cut to a circle, with an optional border and fill colour.
+    /// An image cut to a circle, with an optional border.
     /// </summary>
     public class CircleImage : Image
     {
@@ -14,9 +14,6 @@ namespace ImageCircle.Forms.Plugin.Abstractions
 
         public static readonly BindableProperty BorderThicknessProperty =
             BindableProperty.Create(nameof(BorderThickness), typeof(float), typeof(CircleImage), 0f);
-
-        public static readonly BindableProperty FillColorProperty =
-            BindableProperty.Create(nameof(FillColor), typeof(Color), typeof(CircleImage), Color.Transparent);
 
         public Color BorderColor
         {
@@ -28,12 +25,6 @@ namespace ImageCircle.Forms.Plugin.Abstractions
         {
             get { return (float)GetValue(BorderThicknessProperty); }
             set { SetValue(BorderThicknessProperty, value); }
-        }
-
-        public Color FillColor
-        {
-            get { return (Color)GetValue(FillColorProperty); }
-            set { SetValue(FillColorProperty, value); }
         }
     }
 }

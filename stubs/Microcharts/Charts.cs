@@ -2,7 +2,6 @@
 // labels, values and colours; line and bar charts). Nothing is drawn: the device stand-in
 // prints a chart's entries.
 using System.Collections.Generic;
-using System.Linq;
 using SkiaSharp;
 
 namespace Microcharts
@@ -10,9 +9,9 @@ namespace Microcharts
     /// <summary>
     /// One value of a chart, with its label, the text shown for the value and its colour.
     /// </summary>
-    public class ChartEntry
+    public class Entry
     {
-        public ChartEntry(float value)
+        public Entry(float value)
         {
             Value = value;
         }
@@ -23,18 +22,7 @@ namespace Microcharts
 
         public string ValueLabel { get; set; }
 
-        public SKColor Color { get; set; } = SKColors.Black;
-    }
-
-    /// <summary>
-    /// The name a chart entry had before Microcharts 0.9.
-    /// </summary>
-    public class Entry : ChartEntry
-    {
-        public Entry(float value)
-            : base(value)
-        {
-        }
+        public SKColor Color { get; set; }
     }
 
     /// <summary>
@@ -42,39 +30,17 @@ namespace Microcharts
     /// </summary>
     public abstract class Chart
     {
-        private IEnumerable<ChartEntry> entries = new ChartEntry[0];
-        private float? maxValue;
-        private float? minValue;
+        /// <summary>
+        /// The entries, taken as they are (arrays, lists, ObservableCollection).
+        /// </summary>
+        public IEnumerable<Entry> Entries { get; set; }
 
         /// <summary>
-        /// The entries; any collection of ChartEntry or Entry (arrays, lists,
-        /// ObservableCollection) is taken as it is.
+        /// The top of the scale.
         /// </summary>
-        public IEnumerable<ChartEntry> Entries
-        {
-            get { return entries; }
-            set { entries = value ?? new ChartEntry[0]; }
-        }
+        public float MaxValue { get; set; }
 
-        /// <summary>
-        /// The top of the scale; unless set, the largest entry value (at least 0).
-        /// </summary>
-        public float MaxValue
-        {
-            get { return maxValue ?? Entries.Select(e => e.Value).Concat(new[] { 0f }).Max(); }
-            set { maxValue = value; }
-        }
-
-        /// <summary>
-        /// The bottom of the scale; unless set, the smallest entry value (at most 0).
-        /// </summary>
-        public float MinValue
-        {
-            get { return minValue ?? Entries.Select(e => e.Value).Concat(new[] { 0f }).Min(); }
-            set { minValue = value; }
-        }
-
-        public float LabelTextSize { get; set; } = 16;
+        public float LabelTextSize { get; set; }
     }
 
     /// <summary>
@@ -82,9 +48,7 @@ namespace Microcharts
     /// </summary>
     public enum LineMode
     {
-        None,
         Straight,
-        Spline,
     }
 
     /// <summary>
@@ -93,8 +57,6 @@ namespace Microcharts
     public enum PointMode
     {
         None,
-        Circle,
-        Square,
     }
 
     /// <summary>
@@ -102,11 +64,11 @@ namespace Microcharts
     /// </summary>
     public class LineChart : Chart
     {
-        public LineMode LineMode { get; set; } = LineMode.Spline;
+        public LineMode LineMode { get; set; }
 
-        public float LineSize { get; set; } = 3;
+        public float LineSize { get; set; }
 
-        public PointMode PointMode { get; set; } = PointMode.Circle;
+        public PointMode PointMode { get; set; }
     }
 
     /// <summary>

@@ -17,7 +17,5 @@ namespace Plugin.ExternalMaps.Abstractions
     public enum NavigationType
     {
         Default,
-        Walking,
-        Driving,
     }
 }

@@ -22,13 +22,13 @@ namespace Plugin.Media.Abstractions
     /// </summary>
     public class PickMediaOptions
     {
-        public bool SaveMetaData { get; set; } = true;
+        public bool SaveMetaData { get; set; }
 
-        public int CompressionQuality { get; set; } = 100;
+        public int CompressionQuality { get; set; }
 
-        public bool RotateImage { get; set; } = true;
+        public bool RotateImage { get; set; }
 
-        public PhotoSize PhotoSize { get; set; } = PhotoSize.Full;
+        public PhotoSize PhotoSize { get; set; }
 
         public int? MaxHeightWidth { get; set; }
     }
@@ -38,11 +38,6 @@ namespace Plugin.Media.Abstractions
     /// </summary>
     public enum PhotoSize
     {
-        Small,
-        Medium,
-        Large,
-        Full,
-        Custom,
         MaxWidthHeight,
     }
 

@@ -37,16 +37,6 @@ namespace Plugin.Settings
                 }
             }
 
-            public bool GetValueOrDefault(string key, bool defaultValue)
-            {
-                lock (gate)
-                {
-                    return Read().TryGetValue(key, out string value) && bool.TryParse(value, out bool flag)
-                        ? flag
-                        : defaultValue;
-                }
-            }
-
             public bool AddOrUpdateValue(string key, string value)
             {
                 lock (gate)
@@ -55,23 +45,6 @@ namespace Plugin.Settings
                     values[key] = value;
                     Write(values);
                     return true;
-                }
-            }
-
-            public bool AddOrUpdateValue(string key, bool value)
-            {
-                return AddOrUpdateValue(key, value ? "True" : "False");
-            }
-
-            public void Remove(string key)
-            {
-                lock (gate)
-                {
-                    Dictionary<string, string> values = Read();
-                    if (values.Remove(key))
-                    {
-                        Write(values);
-                    }
                 }
             }
 

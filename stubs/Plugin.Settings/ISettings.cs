@@ -9,12 +9,6 @@ namespace Plugin.Settings.Abstractions
     {
         string GetValueOrDefault(string key, string defaultValue);
 
-        bool GetValueOrDefault(string key, bool defaultValue);
-
         bool AddOrUpdateValue(string key, string value);
-
-        bool AddOrUpdateValue(string key, bool value);
-
-        void Remove(string key);
     }
 }

@@ -5,7 +5,7 @@ using Xamarin.Forms;
 namespace XFExtensions.Controls.Abstractions
 {
     /// <summary>
-    /// An image that can be zoomed between MinZoom and MaxZoom and scrolled.
+    /// An image that can be zoomed up to MaxZoom and scrolled.
     /// </summary>
     public class ZoomImage : Image
     {
@@ -17,9 +17,6 @@ namespace XFExtensions.Controls.Abstractions
 
         public static readonly BindableProperty MaxZoomProperty =
             BindableProperty.Create(nameof(MaxZoom), typeof(double), typeof(ZoomImage), 4.0);
-
-        public static readonly BindableProperty MinZoomProperty =
-            BindableProperty.Create(nameof(MinZoom), typeof(double), typeof(ZoomImage), 1.0);
 
         public bool ZoomEnabled
         {
@@ -37,12 +34,6 @@ namespace XFExtensions.Controls.Abstractions
         {
             get { return (double)GetValue(MaxZoomProperty); }
             set { SetValue(MaxZoomProperty, value); }
-        }
-
-        public double MinZoom
-        {
-            get { return (double)GetValue(MinZoomProperty); }
-            set { SetValue(MinZoomProperty, value); }
         }
     }
 }

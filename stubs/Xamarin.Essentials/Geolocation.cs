@@ -12,57 +12,15 @@ namespace Xamarin.Essentials
     /// </summary>
     public class Location
     {
-        public Location()
-        {
-        }
-
         public Location(double latitude, double longitude)
         {
             Latitude = latitude;
             Longitude = longitude;
         }
 
-        public double Latitude { get; set; }
+        public double Latitude { get; }
 
-        public double Longitude { get; set; }
-    }
-
-    /// <summary>
-    /// How exactly the location is wanted.
-    /// </summary>
-    public enum GeolocationAccuracy
-    {
-        Default,
-        Lowest,
-        Low,
-        Medium,
-        High,
-        Best,
-    }
-
-    /// <summary>
-    /// A request for the device's location.
-    /// </summary>
-    public class GeolocationRequest
-    {
-        public GeolocationRequest()
-        {
-        }
-
-        public GeolocationRequest(GeolocationAccuracy accuracy)
-        {
-            DesiredAccuracy = accuracy;
-        }
-
-        public GeolocationRequest(GeolocationAccuracy accuracy, TimeSpan timeout)
-        {
-            DesiredAccuracy = accuracy;
-            Timeout = timeout;
-        }
-
-        public GeolocationAccuracy DesiredAccuracy { get; set; }
-
-        public TimeSpan Timeout { get; set; }
+        public double Longitude { get; }
     }
 
     /// <summary>
@@ -71,16 +29,6 @@ namespace Xamarin.Essentials
     public static class Geolocation
     {
         public static Task<Location> GetLocationAsync()
-        {
-            return Task.FromResult(Current());
-        }
-
-        public static Task<Location> GetLocationAsync(GeolocationRequest request)
-        {
-            return Task.FromResult(Current());
-        }
-
-        public static Task<Location> GetLastKnownLocationAsync()
         {
             return Task.FromResult(Current());
         }

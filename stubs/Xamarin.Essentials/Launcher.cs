@@ -10,15 +10,10 @@ namespace Xamarin.Essentials
     /// </summary>
     public static class Launcher
     {
-        public static Task OpenAsync(string uri)
-        {
-            Console.WriteLine("[launcher] open " + uri);
-            return Task.CompletedTask;
-        }
-
         public static Task OpenAsync(Uri uri)
         {
-            return OpenAsync(uri?.OriginalString);
+            Console.WriteLine("[launcher] open " + uri?.OriginalString);
+            return Task.CompletedTask;
         }
     }
 }

@@ -1,14 +1,11 @@
 // Stand-in for the ZXing.Net.Mobile package's scanning options (namespace ZXing.Mobile,
-// which the app imports): which barcode formats the camera looks for.
-using System.Collections.Generic;
-
+// which the app imports; nothing sets options, so the camera reads every format).
 namespace ZXing.Mobile
 {
     /// <summary>
-    /// Options for a scan: the formats to read (empty means all).
+    /// Options for a scan.
     /// </summary>
     public class MobileBarcodeScanningOptions
     {
-        public List<BarcodeFormat> PossibleFormats { get; set; } = new List<BarcodeFormat>();
     }
 }

@@ -2,7 +2,6 @@
 // There is no camera: the page says it is scanning, and the device stand-in hands it what
 // the camera reads (its `scan TEXT` command) through RaiseScanResult.
 using Xamarin.Forms;
-using ZXing.Mobile;
 
 namespace ZXing.Net.Mobile.Forms
 {
@@ -11,9 +10,8 @@ namespace ZXing.Net.Mobile.Forms
     /// </summary>
     public class ZXingScannerPage : ContentPage
     {
-        public ZXingScannerPage(MobileBarcodeScanningOptions options = null)
+        public ZXingScannerPage()
         {
-            Options = options ?? new MobileBarcodeScanningOptions();
             Content = new StackLayout
             {
                 VerticalOptions = LayoutOptions.Center,
@@ -37,8 +35,6 @@ namespace ZXing.Net.Mobile.Forms
         /// Raised for each code read while IsScanning is true.
         /// </summary>
         public event ScanResultDelegate OnScanResult;
-
-        public MobileBarcodeScanningOptions Options { get; }
 
         /// <summary>
         /// Whether read codes are reported; true from the start.

@@ -3,7 +3,7 @@ namespace QuavoFen.Helper
     public class ApiURL
     {
         /// <summary>
-        /// Ends with a slash; callers that add a leading slash get a double slash. The setting
+        /// Ends with a slash, so callers add their path without a leading one. The setting
         /// QUAVOFEN_API_URL points it at another server.
         /// </summary>
         string url = System.Environment.GetEnvironmentVariable("QUAVOFEN_API_URL") ?? "https://api.recommender.example/";

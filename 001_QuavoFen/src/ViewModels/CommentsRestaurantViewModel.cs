@@ -77,7 +77,7 @@ namespace QuavoFen.ViewModels
         /// <summary>
         /// The card's own tap gesture opens the author, so a tap on the list item adds nothing.
         /// </summary>
-        public ICommand ItemTappedCommand => new RelayCommand(() => { });
+        public ICommand ItemTappedCommand { get; set; }
 
         public ICommand CommentCommand => new RelayCommand<string>(Comment);
         private async void Comment(string idCliente)

@@ -13,8 +13,6 @@ namespace Xamarin.Forms
     /// </summary>
     public static class Forms
     {
-        public static bool IsInitialized { get; private set; }
-
         /// <summary>
         /// Installs the platform: main loop, timers, ticker, named sizes, device info, idiom,
         /// system resources and the properties store.
@@ -28,7 +26,6 @@ namespace Xamarin.Forms
             DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
             DependencyService.Register<IDeserializer, PropertiesDeserializer>();
             Ticker.SetDefault(loop.Ticker);
-            IsInitialized = true;
         }
     }
 }
