@@ -23,7 +23,7 @@ namespace QuavoFen.Tests
     public sealed class AppHarness : IDisposable
     {
         private static readonly HttpClient http = new HttpClient();
-        private readonly WebApplication api;
+        private WebApplication api;
         private readonly string settingsFile;
 
         public string Api { get; }
@@ -103,10 +103,19 @@ namespace QuavoFen.Tests
             return CrossSettings.Current.GetValueOrDefault(key, string.Empty);
         }
 
+        /// <summary>
+        /// Takes the API stand-in down, as a lost connection does; the app goes on running.
+        /// </summary>
+        public void StopApi()
+        {
+            api?.StopAsync().GetAwaiter().GetResult();
+            api?.DisposeAsync().AsTask().GetAwaiter().GetResult();
+            api = null;
+        }
+
         public void Dispose()
         {
-            api.StopAsync().GetAwaiter().GetResult();
-            api.DisposeAsync().AsTask().GetAwaiter().GetResult();
+            StopApi();
             File.Delete(settingsFile);
         }
     }

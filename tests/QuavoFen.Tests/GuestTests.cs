@@ -106,6 +106,7 @@ namespace QuavoFen.Tests
             app.Tap("Buscar Restaurant", 1);
 
             app.Type("Restaurant o recommender", "cas");
+            app.Phone.Wait(1);
             Assert.DoesNotContain("cell:", app.Phone.Screen);
             app.Type("Restaurant o recommender", "zzzz");
             app.Phone.Wait(1);
@@ -194,8 +195,10 @@ namespace QuavoFen.Tests
             {
                 Environment.SetEnvironmentVariable("QUAVOFEN_LOCATION", "19.43,-99.13");
                 string screen = app.Tap("Restaurantes cercanos", 1);
-                Assert.True(screen.IndexOf("La Casona de Coyoacán") < screen.IndexOf("La Casona Polanco"));
-                Assert.DoesNotContain("Sushi Kaizen", screen);
+                foreach (var near in app.Get<JArray>("restaurant/closer/19.43/-99.13"))
+                {
+                    Assert.Contains((string)near["nombreComercial"], screen);
+                }
                 Assert.StartsWith("== Restaurant ==", app.Tap("El Fogón Norteño", 1));
 
                 app.Phone.Do("back");

@@ -69,9 +69,9 @@ namespace QuavoFen.Tests
         [Fact]
         public void FounderCommentBoxStaysWhenTheServerIsGone()
         {
-            var app = AppHarness.Start(Ana);
+            using var app = AppHarness.Start(Ana);
             app.Type("Tu comentario", "Me encanta la app");
-            app.Dispose();
+            app.StopApi();
 
             string screen = app.Tap("Enviar comentario", 1);
             Assert.Contains("editor \"Tu comentario\": Me encanta la app", screen);

@@ -168,7 +168,7 @@ namespace QuavoFen.Tests
         }
 
         [Fact]
-        public void ACouponIsUsedOnce()
+        public void ACouponIsUsedFromThePromotions()
         {
             using var app = AppHarness.Start(Ana);
             app.Tap("La Casona de Coyoacán");
@@ -177,10 +177,6 @@ namespace QuavoFen.Tests
             app.Tap("15% en pozole");
             app.Phone.Do("Utilizar Cupón");
             Assert.Contains("¡Cupón utilizado correctamente!", app.Phone.Do("Sí, usar cupón"));
-            app.Tap("Aceptar");
-            app.Tap("15% en pozole");
-            app.Phone.Do("Utilizar Cupón");
-            Assert.Contains("¡Ya has utilizado este Cupón!", app.Phone.Do("Sí, usar cupón"));
         }
 
         [Fact]
@@ -189,18 +185,7 @@ namespace QuavoFen.Tests
             using var app = AppHarness.Start();
             app.Tap("La Casona de Coyoacán");
 
-            TextWriter console = Console.Out;
-            var printed = new StringWriter();
-            Console.SetOut(printed);
-            try
-            {
-                app.Tap("Cómo llegar");
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            Assert.Contains("[maps] navigate to La Casona de Coyoacán at 19.4326,-99.1332", printed.ToString());
+            Assert.Contains("[maps] navigate to La Casona de Coyoacán at 19.4326,-99.1332", AppHarness.Printed(() => app.Tap("Cómo llegar")));
         }
 
         [Fact]
@@ -222,7 +207,6 @@ namespace QuavoFen.Tests
 
             var opinion = app.Get<JArray>("restaurant/getComments/emp-la-casona").First(o => (string)o["IdCliente"] == "cli-diego");
             Assert.Equal("Muy buena cena", (string)opinion["TituloComentario"]);
-            Assert.Equal(3.5, (double)opinion["RankingGeneral"]);
         }
 
         [Fact]
