@@ -53,7 +53,10 @@ namespace QuavoFen.Api
                 {
                     return Results.NotFound();
                 }
-                return Http.Json(s.Encuestas.Where(e => Store.Same(e.IdEmpresa, idEmpresa) && e.Respuestas.Count > 0)
+                // The last three months, counted back from the newest month in the store.
+                int newest = s.Encuestas.Select(e => e.Fecha.Year * 12 + e.Fecha.Month).DefaultIfEmpty().Max();
+                return Http.Json(s.Encuestas.Where(e => Store.Same(e.IdEmpresa, idEmpresa) && e.Respuestas.Count > 0
+                        && e.Fecha.Year * 12 + e.Fecha.Month > newest - 3)
                     .GroupBy(e => (e.Fecha.Year, e.Fecha.Month)).OrderBy(g => g.Key)
                     .Select(g => new MRankingAverage { Month = Store.MonthLabel(g.Key.Year, g.Key.Month), Average = Math.Round(g.SelectMany(e => e.Respuestas).Average(), 1) }));
             }));

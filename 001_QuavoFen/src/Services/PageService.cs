@@ -10,13 +10,27 @@ namespace QuavoFen.Services
     {
         private static Page MainPage => Application.Current.MainPage;
 
+        /// <summary>
+        /// A modal page has no stack of its own, so while one is shown the page goes on top of it,
+        /// modally too, and PopAsync closes it.
+        /// </summary>
         public async Task PushAsync(Page page)
         {
+            if (MainPage.Navigation.ModalStack.Count > 0)
+            {
+                await MainPage.Navigation.PushModalAsync(page);
+                return;
+            }
             await MainPage.Navigation.PushAsync(page);
         }
 
         public async Task PopAsync()
         {
+            if (MainPage.Navigation.ModalStack.Count > 0)
+            {
+                await MainPage.Navigation.PopModalAsync();
+                return;
+            }
             await MainPage.Navigation.PopAsync();
         }
 

@@ -89,6 +89,9 @@ namespace QuavoFen.ViewModels
             SelectSexo = Sexos.FirstOrDefault(s => s.Descripcion == recommender.Sexo);
             SelectSoltero = Soltero.FirstOrDefault(c => c.ConfirmacionId == recommender.Soltero);
             SelectHijo = Hijos.FirstOrDefault(c => c.ConfirmacionId == recommender.Hijos);
+            // Only a state and municipality picked during this edit are shown and saved.
+            Settings.StoreEstadoId = Settings.StoreEstadoNombre = string.Empty;
+            Settings.StoreMunicipioId = Settings.StoreMunicipioNombre = string.Empty;
             IsEnabled = true;
         }
         #endregion

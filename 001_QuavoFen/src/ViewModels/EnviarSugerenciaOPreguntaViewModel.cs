@@ -2,6 +2,7 @@ using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
 using QuavoFen.Models;
 using QuavoFen.Services;
+using QuavoFen.Views;
 
 namespace QuavoFen.ViewModels
 {
@@ -57,6 +58,14 @@ namespace QuavoFen.ViewModels
             if (string.IsNullOrWhiteSpace(descripcion))
             {
                 await pageServices.ShowDialogMessage("Alto", "Escribe tu " + NomnbreTipo.ToLower());
+                return;
+            }
+            if (string.IsNullOrEmpty(Settings.StoreUserEmail))
+            {
+                MainViewModel.GetInstance().Login = new LoginViewModel();
+                await pageServices.ShowDialogMessage("Alto!", "Primero debes registrarte!");
+                await pageServices.PopModalAsync();
+                await pageServices.PushAsync(new LoginPage());
                 return;
             }
             SugerenciaVisible = false;

@@ -181,7 +181,7 @@ namespace QuavoFen.ViewModels
         }
         /// <summary>
         /// Reads a restaurant's code with the camera and opens that restaurant; a code holding a
-        /// URL names the restaurant in its last segment.
+        /// URL names the restaurant in its last segment. A code of no restaurant opens nothing.
         /// </summary>
         private async void ScanPreview()
         {
@@ -202,6 +202,11 @@ namespace QuavoFen.ViewModels
                         {
                             var split = scanResult.Split('/');
                             scanResult = split[split.Length - 1];
+                        }
+                        if (await apiServices.Get<Restaurant>("/restaurant/" + scanResult) == null)
+                        {
+                            await pageService.ShowDialogMessage("Alto", "Esta empresa no existe");
+                            return;
                         }
                         RestaurantSelected(scanResult);
                     }

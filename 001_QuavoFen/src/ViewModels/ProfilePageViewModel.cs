@@ -215,6 +215,13 @@ namespace QuavoFen.ViewModels
         /// </summary>
         private async void Seguir(string path, bool siguiendo)
         {
+            if (string.IsNullOrEmpty(Settings.StoreUserEmail))
+            {
+                MainViewModel.GetInstance().Login = new LoginViewModel();
+                await pageService.ShowDialogMessage("Alto!", "Primero debes registrarte!");
+                await pageService.PushAsync(new LoginPage());
+                return;
+            }
             BotonEnable = false;
             var follower = new Follower
             {

@@ -97,6 +97,15 @@ namespace QuavoFen.ViewModels
 
             apiServices = new ApiServices();
             pageServices = new PageService();
+            // The notifications list opens the tapped notification as the home does; the category
+            // list binds the same command and its items open nothing.
+            ItemTappedCommand = new RelayCommand<object>(item =>
+            {
+                if (item is Notificacion notificacion)
+                {
+                    new NotiRedirect().RedirectNavigation(notificacion);
+                }
+            });
             this.MyRestaurant = restaurant;
             this.Name = MyRestaurant.NombreComercial;
             this.NombreOriginal = MyRestaurant.NombreComercial;
@@ -254,7 +263,7 @@ namespace QuavoFen.ViewModels
                     //primera parte de las graficas de napa de calor
                     ObservableCollection<CalifCategoriaRestaurant> graficaCategoria = await apiServices.GetList<CalifCategoriaRestaurant>(string.Format(url.GetApiURL() + "api/clienteempresa/getGraphicCategoria/{0}", this.IdSucursal));
 
-                    if (graficaCategoria != null)
+                    if (graficaCategoria != null && graficaCategoria.Count > 0)
                     {
                         if (CalifCategories.Count > 0)
                         {
@@ -262,8 +271,8 @@ namespace QuavoFen.ViewModels
                             // rather than appending to them.
                             CalifCategories.Clear();
                         }
-                        // A non-null response shows the charts even when it is empty; only null
-                        // switches to the text view below.
+                        // A response with categories shows the charts; none switches to the text
+                        // view below.
                         IsCatChartVisible = true;
                         IsTextReviewVisible = false;
                         foreach (var item in graficaCategoria)
@@ -321,7 +330,8 @@ namespace QuavoFen.ViewModels
                     }
                     else
                     {
-                        // A null category response shows the text view instead of the charts.
+                        // No category response, or an empty one, shows the text view instead of the
+                        // charts.
                         IsTextReviewVisible = true;
                         IsCatChartVisible = false;
 
@@ -622,7 +632,7 @@ namespace QuavoFen.ViewModels
                         //primera parte de las graficas de napa de calor
                         ObservableCollection<CalifCategoriaRestaurant> graficaCategoria = await apiServices.GetList<CalifCategoriaRestaurant>(string.Format(url.GetApiURL() + "api/clienteempresa/getGraphicCategoria/{0}", this.IdSucursal));
 
-                        if (graficaCategoria != null)
+                        if (graficaCategoria != null && graficaCategoria.Count > 0)
                         {
                             if (CalifCategories.Count > 0)
                             {

@@ -22,6 +22,7 @@ namespace QuavoFen.Views
         private ApiServices apiServices = new ApiServices();
         private ApiURL url = new ApiURL();
         private bool permitirNotificaciones = false;
+        private bool sondeando = false;
 
         public HomePage()
         {
@@ -69,6 +70,11 @@ namespace QuavoFen.Views
         }
         private async void CargarNotificacionPrimerPlano()
         {
+            if (sondeando)
+            {
+                return;
+            }
+            sondeando = true;
             try
             {
                 while (permitirNotificaciones)
@@ -141,6 +147,7 @@ namespace QuavoFen.Views
             {
                 var message = ex.Message;
             }
+            sondeando = false;
         }
 
         protected override void OnAppearing()
@@ -230,11 +237,11 @@ namespace QuavoFen.Views
             });
             addRestButon.IsEnabled = true;
             permitirNotificaciones = true;
-            // The foreground poll starts only when the list is empty; if the history tab already
-            // filled it, no new loop is started on this appearance.
+            // The foreground poll starts again on every appearance; a loop still waiting from an
+            // earlier appearance goes on instead, so one loop polls at a time.
+            CargarNotificacionPrimerPlano();
             if (Notificaciones.Count() == 0)
             {
-                CargarNotificacionPrimerPlano();
                 MostrarIconoNotificacion(false);
             }
         }

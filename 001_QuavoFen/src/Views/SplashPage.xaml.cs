@@ -140,11 +140,10 @@ namespace QuavoFen.Views
                 }
                 else
                 {
-                    // A restaurant account whose retry also fails goes to LoginPage, which is not
-                    // wrapped in a NavigationPage.
+                    // A restaurant account whose retry also fails goes to LoginPage.
                     var mainViewModel = MainViewModel.GetInstance();
                     mainViewModel.Login = new LoginViewModel();
-                    App.Current.MainPage = new LoginPage();
+                    App.Current.MainPage = new NavigationPage(new LoginPage());
                 }
             }
             else
