@@ -94,6 +94,11 @@ namespace QuavoFen.Tests
             Assert.StartsWith("== Carla Gómez ==", app.Tap("carla.jpg", 1));
             app.Phone.Do("back");
             app.Tap("camara.png", 1);
+            app.Phone.Do("scan no-existe");
+            app.Phone.Wait(1);
+            Assert.Contains("Esta empresa no existe", app.Phone.Screen);
+            app.Phone.Do("Aceptar");
+            app.Tap("camara.png", 1);
             app.Phone.Do("scan https://recommender.example/r/emp-trattoria-nonna");
             app.Phone.Wait(1);
             Assert.Contains("Trattoria della Nonna", app.Phone.Screen);
@@ -166,8 +171,8 @@ namespace QuavoFen.Tests
         [Fact]
         public void NewAccountIsStoredAndSignedIn()
         {
-            using var app = AppHarness.Start();
-            app.Tap("Iniciar Sesión", 1);
+            using var app = AppHarness.Start(("StoreUserEmail", "dueno@lacasona.mx"), ("StoreUserPassword", "otra"), ("StoreUserType", "Empresa"));
+            app.Phone.Wait(1);
             app.Tap("Crear cuenta", 1);
             app.Phone.Do("back");
             Assert.StartsWith("== Iniciar Sesión ==", app.Phone.Screen);

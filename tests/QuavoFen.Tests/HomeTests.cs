@@ -89,6 +89,10 @@ namespace QuavoFen.Tests
             Assert.Equal("#1da1f2", Home().Notificaciones.Single(n => n.IdNotificacion == "noti-ana-1").ColorNoti);
             Assert.Equal("#9f9f9f", Home().Notificaciones.Single(n => n.IdNotificacion == "noti-ana-2").ColorNoti);
 
+            app.Phone.Do("tab 1");
+            app.Tap("Mis reviews", 6);
+            app.Phone.Do("back");
+            app.Phone.Do("tab 2");
             var follow = new StringContent("{\"idFollower\":\"cli-diego\",\"idToFollow\":\"cli-ana\"}", Encoding.UTF8, "application/json");
             new HttpClient().PostAsync(app.Api + "api/cliente/follow", follow).Wait();
             app.Phone.Wait(6);

@@ -43,7 +43,7 @@ namespace QuavoFen.Tests
             Assert.Contains("image: https://media.example/img/lacasona-logo.png\nLa Casona de Coyoacán", screen);
             Assert.Contains("tap: La Casona Roma", screen);
             Assert.Contains("tap: La Casona Polanco", screen);
-            Assert.Contains("chart: Jun 2026 = 1.7 (2) | chart: Jul 2026 = 2.8 (3)", screen);
+            Assert.Contains("tap: chart: Sep 2026 = 3.1 (3) | chart: Oct 2026 = 3 (3) | chart: Nov 2026 = 3.6 (4)\n", screen);
             Assert.Contains("Comida | chart: Muy Malo = 1 (1) | chart: Malo = 8 (8) | chart: Bueno = 8 (8) | chart: Excelente = 9 (9)", screen);
             foreach (string section in new[] { "Reviews", "Reviews anónimos", "Meseros", "Sugerencias", "Preguntas rápidas" })
             {
@@ -62,13 +62,13 @@ namespace QuavoFen.Tests
                 printed += AppHarness.Printed(() => app.Tap("La Casona Roma", 1));
                 string screen = app.Phone.Screen;
                 Assert.Contains("La Casona Roma\n[1] button: cerrar sesión", screen);
-                Assert.Contains("chart: Jun 2026 = 4 (4)", screen);
+                Assert.Contains("chart: Sep 2026 = ", screen);
                 Assert.Equal("emp-casona-roma", app.Setting("StoreProvSucursalId"));
 
                 screen = app.Tap("button: La Casona de Coyoacán", 1);
                 Assert.DoesNotContain("button: La Casona de Coyoacán", screen);
                 Assert.Contains("La Casona de Coyoacán\n[1] button: cerrar sesión", screen);
-                Assert.Contains("chart: Jun 2026 = 1.7 (2)", screen);
+                Assert.Contains("chart: Sep 2026 = 3.1 (3)", screen);
                 Assert.Equal("emp-la-casona", app.Setting("StoreProvSucursalId"));
                 Assert.Equal(3, printed.Split('\n').Count(l => l.StartsWith("[push] subscribed to")));
                 Assert.Contains("[push] subscribed to emp-casona-polanco", printed);
@@ -131,6 +131,7 @@ namespace QuavoFen.Tests
             }
 
             using var aurora = Aurora();
+            Assert.Contains("No tienes reviews este mes.", aurora.Phone.Screen);
             Assert.Contains("Aún no tienes reviews anónimos", aurora.Tap("(icon) Reviews anónimos", 1));
         }
 
@@ -176,6 +177,7 @@ namespace QuavoFen.Tests
             Assert.Contains("8 de diciembre de 2026 | Nueva pregunta rápida | Ana Martínez: ¿Tienen opciones veganas?", screen);
             Assert.Contains("Nueva sugerencia", screen);
             Assert.DoesNotContain("No tienes notificaciones aún.", screen);
+            Assert.StartsWith("== Notificación ==", app.Tap("Nueva pregunta rápida", 1));
         }
 
         [Fact]

@@ -63,6 +63,16 @@ namespace QuavoFen.Tests
         }
 
         [Fact]
+        public void GuestIsSentToSignInToFollow()
+        {
+            using var app = AppHarness.Start();
+            app.Tap("carla.jpg");
+
+            Assert.Contains("Primero debes registrarte!", app.Tap("Seguir"));
+            Assert.StartsWith("== Iniciar Sesión ==", app.Phone.Do("Aceptar"));
+        }
+
+        [Fact]
         public void FollowersListOpensProfileAndItsFollowing()
         {
             using var app = SignedIn("ana@correo.mx", "Ana12345");
@@ -129,6 +139,18 @@ namespace QuavoFen.Tests
             app.Tap("Editar perfil");
             app.Tap("Volver");
             Assert.StartsWith("== Inicio ==", app.Phone.Screen);
+        }
+
+        [Fact]
+        public void EditProfileShowsAndSavesOnlyThePlacePickedInThisEdit()
+        {
+            using var app = AppHarness.Start(("StoreUserEmail", "ana@correo.mx"), ("StoreUserPassword", "Ana12345"),
+                ("StoreEstadoId", "14"), ("StoreEstadoNombre", "Jalisco"), ("StoreMunicipioId", "1402"), ("StoreMunicipioNombre", "Zapopan"));
+            Assert.DoesNotContain("Zapopan", app.Tap("Editar perfil"));
+
+            app.Tap("Aceptar");
+            app.Phone.Do("Aceptar");
+            Assert.Equal("Coyoacán", app.Get<Recommender>("clienteExterno/getRecommender/cli-ana").NombreMunicipio);
         }
     }
 }

@@ -62,12 +62,17 @@ namespace QuavoFen.Tests
         }
 
         [Fact]
-        public void GuestIsSentToLoginForAFavourite()
+        public void GuestIsSentToLoginForAFavouriteOrASuggestion()
         {
             using var app = AppHarness.Start();
             app.Tap("La Casona de Coyoacán");
 
             Assert.Contains("Primero debes registrarte!", app.Tap("Añadir Favoritos"));
+            Assert.Equal("== Iniciar Sesión ==", TitleOf(app.Phone.Do("Aceptar")));
+            app.Phone.Do("back");
+            app.Tap("Enviar sugerencia");
+            app.Phone.Do("type " + app.Phone.Find("editor") + " Más mesas");
+            Assert.Contains("Primero debes registrarte!", app.Tap("button: Enviar"));
             Assert.Equal("== Iniciar Sesión ==", TitleOf(app.Phone.Do("Aceptar")));
         }
 
@@ -195,6 +200,8 @@ namespace QuavoFen.Tests
             app.Tap("Escanear QR");
             string screen = app.Phone.Do("scan https://qr.example/r/emp-la-casona");
             Assert.Equal("== Restaurant ==", TitleOf(screen));
+            Assert.Equal("== Comentarios ==", TitleOf(app.Tap("Comentarios")));
+            Assert.Equal("== Restaurant ==", TitleOf(app.Phone.Do("back")));
 
             screen = app.Tap("Cara verde");
             Assert.Contains("picker \"Comida\": (0) Cara roja, (1) Cara naranja, (2) Cara amarilla, (3) Cara verde = Cara verde", screen);
