@@ -48,6 +48,26 @@ namespace QuavoFen.Api
                 return s.Run(() => Update(s, body));
             });
 
+            api.MapPut("/cliente/updateOpinion", async (HttpRequest req) =>
+            {
+                var body = await Http.Read<Opinion>(req);
+                return s.Run(() =>
+                {
+                    var o = body == null ? null : s.FindOpinion(body.IdOpinion);
+                    if (o == null)
+                    {
+                        return Results.NotFound();
+                    }
+                    if (string.IsNullOrWhiteSpace(body.TituloComentario) || string.IsNullOrWhiteSpace(body.Comentario))
+                    {
+                        return Results.BadRequest();
+                    }
+                    o.TituloComentario = body.TituloComentario.Trim();
+                    o.Comentario = body.Comentario.Trim();
+                    return Http.Json(s.OpinionView(o));
+                });
+            });
+
             api.MapPost("/cliente/comentario", async (HttpRequest req) =>
             {
                 var body = await Http.Read<ComentarioCliente>(req);

@@ -12,6 +12,7 @@ namespace QuavoFen.ViewModels
         public CommentsRestaurantViewModel CommentsRestaurant { get; set; }
         public CreateRestaurantViewModel CreateRestaurant { get; set; }
         public CreateUserViewModel CreateUser { get; set; }
+        public EditReviewViewModel EditReview { get; set; }
         public EditUserViewModel EditUser { get; set; }
         public EnviarSugerenciaOPreguntaViewModel EnviarSugerenciaOPregunta { get; set; }
         public ClienteFavoritosViewModel FavoritosPorCliente { get; set; }

@@ -2,9 +2,11 @@ using GalaSoft.MvvmLight.Command;
 using QuavoFen.Helper;
 using QuavoFen.Models;
 using QuavoFen.Services;
+using QuavoFen.Views;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows.Input;
 
 namespace QuavoFen.ViewModels
@@ -24,6 +26,7 @@ namespace QuavoFen.ViewModels
         private string idCliente;
         private ApiServices apiServices = new ApiServices();
         private ApiURL url = new ApiURL();
+        private PageService pageService = new PageService();
 
         public bool StackPage
         {
@@ -88,6 +91,15 @@ namespace QuavoFen.ViewModels
         {
             page = page + 1;
             LoadOpinions();
+        }
+
+        public ICommand EditReviewCommand => new RelayCommand<string>(EditReview);
+
+        private async void EditReview(string idOpinion)
+        {
+            MainViewModel mainViewModel = MainViewModel.GetInstance();
+            mainViewModel.EditReview = new EditReviewViewModel(OpinionsRecommender.First(o => o.IdOpinion == idOpinion), OpinionsRecommender);
+            await pageService.PushAsync(new EditReviewPage());
         }
     }
 }

@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace QuavoFen.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class EditReviewPage : ContentPage
+    {
+        public EditReviewPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
