@@ -166,6 +166,21 @@ namespace QuavoFen.Tests
         }
 
         [Fact]
+        public void MyReviewIsEditedAndShownWithItsNewText()
+        {
+            using var app = AppHarness.Start(Ana);
+            app.Tap("Mis reviews", 1);
+            app.Tap("edit.png", 1);
+            app.Type("Título", "");
+            Assert.Contains("Debes escribir el título y el texto de tu review", app.Tap("button: Guardar", 1));
+            app.Phone.Do("Aceptar");
+
+            app.Type("Título", "Mole de campeonato");
+            app.Type("Tu review", "El mejor mole que he probado.");
+            Assert.Contains("La Casona de Coyoacán | Mole de campeonato | 2026-11-20 | El mejor mole que he probado.", app.Tap("button: Guardar", 1));
+        }
+
+        [Fact]
         public void MyFavouritesListsThemAndOpensOne()
         {
             using var app = AppHarness.Start(Ana);
