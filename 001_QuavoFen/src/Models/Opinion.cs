@@ -4,7 +4,8 @@ using QuavoFen.ViewModels;
 namespace QuavoFen.Models
 {
     /// <summary>
-    /// A signed review; the answer state changes after the item is listed, so it notifies.
+    /// A signed review; its title, text and answer state change after the item is listed, so
+    /// they notify.
     /// </summary>
     public class Opinion : BaseViewModel
     {
@@ -15,8 +16,10 @@ namespace QuavoFen.Models
         public string FotoCliente { get; set; }
         public string NombreRestaurant { get; set; }
         public string FotoRestaurant { get; set; }
-        public string TituloComentario { get; set; }
-        public string Comentario { get; set; }
+        string tituloComentario;
+        public string TituloComentario { get { return tituloComentario; } set { SetValue(ref tituloComentario, value); } }
+        string comentario;
+        public string Comentario { get { return comentario; } set { SetValue(ref comentario, value); } }
         public string Foto { get; set; }
         public string FechaOpinion { get; set; }
         public string fechaRespuesta { get; set; }

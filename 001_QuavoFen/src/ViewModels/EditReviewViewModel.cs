@@ -1,4 +1,3 @@
-using System.Collections.ObjectModel;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
 using QuavoFen.Models;
@@ -8,14 +7,13 @@ namespace QuavoFen.ViewModels
 {
     /// <summary>
     /// Edits the title and text of one of the signed-in recommender's reviews; "Guardar" stores
-    /// them and shows them in the list the review came from.
+    /// them on the server and in the review, which the list shows.
     /// </summary>
     public class EditReviewViewModel : BaseViewModel
     {
         bool _isRunning;
         bool _isEnabled;
         Opinion opinion;
-        ObservableCollection<Opinion> lista;
         ApiServices apiServices = new ApiServices();
         PageService pageService = new PageService();
 
@@ -34,10 +32,9 @@ namespace QuavoFen.ViewModels
             set { SetValue(ref _isEnabled, value); }
         }
 
-        public EditReviewViewModel(Opinion opinion, ObservableCollection<Opinion> lista)
+        public EditReviewViewModel(Opinion opinion)
         {
             this.opinion = opinion;
-            this.lista = lista;
             TituloComentario = opinion.TituloComentario;
             Comentario = opinion.Comentario;
             IsEnabled = true;
@@ -70,8 +67,6 @@ namespace QuavoFen.ViewModels
             }
             opinion.TituloComentario = result.TituloComentario;
             opinion.Comentario = result.Comentario;
-            // Put back in its place so the list shows the new title and text.
-            lista[lista.IndexOf(opinion)] = opinion;
             await pageService.PopAsync();
         }
     }

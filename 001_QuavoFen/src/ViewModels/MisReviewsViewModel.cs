@@ -98,7 +98,7 @@ namespace QuavoFen.ViewModels
         private async void EditReview(string idOpinion)
         {
             MainViewModel mainViewModel = MainViewModel.GetInstance();
-            mainViewModel.EditReview = new EditReviewViewModel(OpinionsRecommender.First(o => o.IdOpinion == idOpinion), OpinionsRecommender);
+            mainViewModel.EditReview = new EditReviewViewModel(OpinionsRecommender.First(o => o.IdOpinion == idOpinion));
             await pageService.PushAsync(new EditReviewPage());
         }
     }
