@@ -113,6 +113,16 @@ namespace QuavoFen.Tests
             api = null;
         }
 
+        /// <summary>
+        /// Brings the API stand-in back on the same port, freshly seeded, as a connection that
+        /// returns.
+        /// </summary>
+        public void RestartApi()
+        {
+            StopApi();
+            api = ApiServer.Start(Api);
+        }
+
         public void Dispose()
         {
             StopApi();

@@ -17,7 +17,8 @@ namespace Android.Device
     /// <summary>
     /// A phone running one app: starts its launcher activity, shows the screen as text and takes
     /// commands (tap N, type N text, pick N i, toggle N, date N yyyy-MM-dd, tab N, back, refresh, scan TEXT,
-    /// photo PATH, wait SECONDS, show, quit) or, while a dialog is open, the answer to it.
+    /// photo PATH, wait SECONDS, show, quit) or, while a dialog is open, the answer to it (back closes it
+    /// with no choice).
     /// </summary>
     public sealed class Phone
     {
@@ -58,7 +59,8 @@ namespace Android.Device
         }
 
         /// <summary>
-        /// Runs one command line, or answers the open alert, action sheet or prompt; pumps until
+        /// Runs one command line, or answers the open alert, action sheet or prompt (back dismisses an
+        /// alert or action sheet); pumps until
         /// settled and returns the screen. A command that does not fit the screen throws
         /// ArgumentException; an exception the app does not catch comes out as it is.
         /// </summary>
@@ -69,6 +71,11 @@ namespace Android.Device
             string rest = line.Substring(verb.Length).Trim();
             if (dialogs.Count > 0)
             {
+                if (verb == "back" && !(dialogs[0] is PromptArguments))
+                {
+                    Run(Dismiss());
+                    return Screen;
+                }
                 if (dialogs[0] is PromptArguments || IsButton(dialogs[0], line))
                 {
                     Run(Answer(line));
@@ -344,6 +351,21 @@ namespace Android.Device
                     var prompt = (PromptArguments)dialog;
                     return () => prompt.SetResult(line);
             }
+        }
+
+        /// <summary>
+        /// Back closes the open alert or action sheet without a choice: an alert answers its cancel
+        /// button, an action sheet answers null.
+        /// </summary>
+        Action Dismiss()
+        {
+            object dialog = dialogs[0];
+            dialogs.RemoveAt(0);
+            if (dialog is AlertArguments alert)
+            {
+                return () => alert.SetResult(false);
+            }
+            return () => ((ActionSheetArguments)dialog).SetResult(null);
         }
 
         static bool Same(string button, string line)
