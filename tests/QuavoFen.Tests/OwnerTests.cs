@@ -117,6 +117,27 @@ namespace QuavoFen.Tests
         }
 
         [Fact]
+        public void RepliesAndMoreWithoutTheServerCanBeTriedAgain()
+        {
+            foreach (var (section, placeholder, more) in new[] {
+                ("(icon) Reviews", "Responder a este review", "Cena de San Valentín"),
+                ("(icon) Preguntas rápidas", "Responder a esta pregunta", "¿Tienen menú infantil?"),
+                ("(icon) Sugerencias", "Responder a esta sugerencia", "Pongan la carta en braille.") })
+            {
+                using var app = Owner();
+                app.Tap(section, 1);
+                app.StopApi();
+                app.Type(placeholder, "Gracias");
+                Assert.Contains("-- alert: Error --", app.Tap("button: Responder", 1));
+                Assert.Contains("entry \"" + placeholder + "\": Gracias", app.Phone.Do("Aceptar"));
+
+                app.Tap("button: Ver más", 1);
+                app.RestartApi();
+                Assert.Contains(more, app.Tap("button: Ver más", 1));
+            }
+        }
+
+        [Fact]
         public void AnonymousReviewsPageAndEmptyState()
         {
             using (var app = Owner())

@@ -46,7 +46,7 @@ namespace QuavoFen.ViewModels
         }
         /// <summary>
         /// Page index sent as the last path segment. It starts at 0, so the first request asks for
-        /// page 0, and only ShowMore changes it.
+        /// page 0, and each page that arrives raises it.
         /// </summary>
         public int page { get; set; }
         public ObservableCollection<OpinionAnonima> OpinionesAnonimas { get; set; } = new ObservableCollection<OpinionAnonima>();
@@ -123,6 +123,7 @@ namespace QuavoFen.ViewModels
                             StackPage = true;
                             IsRefreshing = false;
                             IsButtonEnabled = true;
+                            page++;
                         }
                         else
                         {
@@ -149,6 +150,7 @@ namespace QuavoFen.ViewModels
                     catch (Exception excp)
                     {
                         IsRefreshing = false;
+                        IsButtonEnabled = true;
                         Console.WriteLine("excepcion: " + excp.ToString());
                     }
                 }
@@ -170,8 +172,7 @@ namespace QuavoFen.ViewModels
 
         private void ShowMore()
         {
-            // The counter moves before the load, so the next call asks for the following page.
-            page++;
+            // The counter moved when the last page arrived, so this call asks for the following page.
             LoadComments();
         }
     }

@@ -23,7 +23,8 @@ namespace QuavoFen.ViewModels
         private bool _stackpage;
         private bool _empty;
         /// <summary>
-        /// Page index sent to the server. It starts at 0; ShowMore raises it and Refresh resets it.
+        /// Page index sent to the server. It starts at 0; each page that arrives raises it and
+        /// Refresh resets it.
         /// </summary>
         public int page { get; set; }
         public bool IsRefreshing
@@ -69,7 +70,8 @@ namespace QuavoFen.ViewModels
         #region Metodos
         /// <summary>
         /// Appends one page of reviews for Settings.StoreProvSucursalId. Show-more is disabled
-        /// while the request runs and enabled again only when a non-empty page arrives.
+        /// while the request runs and enabled again when a non-empty page arrives or the load
+        /// fails.
         /// </summary>
         private async void LoadComments()
         {
@@ -149,6 +151,7 @@ namespace QuavoFen.ViewModels
                             StackPage = true;
                             IsRefreshing = false;
                             IsButtonEnabled = true;
+                            page++;
                         }
                         else
                         {
@@ -172,6 +175,7 @@ namespace QuavoFen.ViewModels
                     catch (Exception excp)
                     {
                         IsRefreshing = false;
+                        IsButtonEnabled = true;
                         Console.WriteLine("excepcion: " + excp.ToString());
                     }
                 }
@@ -279,6 +283,13 @@ namespace QuavoFen.ViewModels
                             opinion.ShowEntry = true;
                         }
                     }
+                    else
+                    {
+                        opinion.IsEnabled = true;
+                        opinion.IsRunning = false;
+                        opinion.ShowEntry = true;
+                        await pageServices.ShowDialogMessage("Error", connection);
+                    }
                 }
             }
             else
@@ -298,8 +309,7 @@ namespace QuavoFen.ViewModels
 
         private void ShowMore()
         {
-            // The counter moves before the load, so the next call requests the following page.
-            page++;
+            // The counter moved when the last page arrived, so this call requests the following page.
             LoadComments();
         }
         #endregion

@@ -43,7 +43,8 @@ namespace QuavoFen.ViewModels
             set { SetValue(ref _isButtonEnabled, value); }
         }
         /// <summary>
-        /// Page index sent to the server. It starts at 0; ShowMore raises it and Refresh resets it.
+        /// Page index sent to the server. It starts at 0; each page that arrives raises it and
+        /// Refresh resets it.
         /// </summary>
         public int page { get; set; }
         public ObservableCollection<PreguntaRapida> PreguntasRapidas { get; set; } = new ObservableCollection<PreguntaRapida>();
@@ -57,7 +58,7 @@ namespace QuavoFen.ViewModels
 
         /// <summary>
         /// Appends one page of questions. Show-more stays disabled while the request runs and is
-        /// enabled again only after a non-empty page.
+        /// enabled again after a non-empty page or a failed load.
         /// </summary>
         private async void LoadComments()
         {
@@ -110,6 +111,7 @@ namespace QuavoFen.ViewModels
                             StackPage = true;
                             IsRefreshing = false;
                             IsButtonEnabled = true;
+                            page++;
                         }
                         else
                         {
@@ -133,6 +135,7 @@ namespace QuavoFen.ViewModels
                     catch (Exception excp)
                     {
                         IsRefreshing = false;
+                        IsButtonEnabled = true;
                         Console.WriteLine("excepcion: " + excp.ToString());
                     }
                 }
@@ -239,6 +242,13 @@ namespace QuavoFen.ViewModels
                             PreguntaRapida.ShowEntry = true;
                         }
                     }
+                    else
+                    {
+                        PreguntaRapida.IsEnabled = true;
+                        PreguntaRapida.IsRunning = false;
+                        PreguntaRapida.ShowEntry = true;
+                        await pageServices.ShowDialogMessage("Error", connection);
+                    }
                 }
             }
             else
@@ -258,8 +268,7 @@ namespace QuavoFen.ViewModels
 
         private void ShowMore()
         {
-            // The counter moves before the load, so the next call requests the following page.
-            page++;
+            // The counter moved when the last page arrived, so this call requests the following page.
             LoadComments();
         }
     }

@@ -69,8 +69,8 @@ namespace QuavoFen.ViewModels
         }
 
         /// <summary>
-        /// Zero-based page index. The first load requests page 0, and each ShowMore raises it by
-        /// one before loading.
+        /// Zero-based page index. The first load requests page 0, and each page that arrives raises
+        /// it by one.
         /// </summary>
         public int page { set; get; }
 
@@ -142,6 +142,7 @@ namespace QuavoFen.ViewModels
                         StackPage = true;
                         IsRefreshing = false;
                         IsButtonEnabled = true; 
+                        page++;
                     }
                     else
                     {
@@ -168,6 +169,7 @@ namespace QuavoFen.ViewModels
                 catch (Exception excp) 
                 {
                     IsRefreshing = false;
+                    IsButtonEnabled = true;
                     Console.WriteLine("excepcion: "+excp.ToString());
                 }
             }
@@ -248,6 +250,13 @@ namespace QuavoFen.ViewModels
                         sugerencia.ShowEntry = true;
                     }
                 }
+                else
+                {
+                    sugerencia.IsEnabled = true;
+                    sugerencia.IsRunning = false;
+                    sugerencia.ShowEntry = true;
+                    await pageServices.ShowDialogMessage("Error", connection);
+                }
 
             }
             else
@@ -291,8 +300,6 @@ namespace QuavoFen.ViewModels
 
         private void ShowMore()
         {
-            page++;
-
             LoadSugerencias();
         }
     }
