@@ -84,8 +84,9 @@ namespace QuavoFen.ViewModels
 
         #region Metodos
         /// <summary>
-        /// Pages are appended and never cleared, so Reviews grows with each load. Without a
-        /// connection nothing is requested and no state changes.
+        /// Pages are appended and never cleared, so Reviews grows with each load, and each page
+        /// that arrives raises PageIndex. Without a connection nothing is requested and only the
+        /// refresh indicator stops.
         /// </summary>
         private async void LoadReviews()
         {
@@ -122,6 +123,7 @@ namespace QuavoFen.ViewModels
                             }
                             StackPage = true;
                             IsEnabled = true;
+                            PageIndex = PageIndex + 1;
                         }
                         else
                         {
@@ -145,10 +147,16 @@ namespace QuavoFen.ViewModels
                 }
                 catch (Exception excp)
                 {
+                    IsRefreshing = false;
+                    IsEnabled = true;
                     Console.WriteLine("excepcion: " + excp.ToString());
                 }
 
 
+            }
+            else
+            {
+                IsRefreshing = false;
             }
         }
         #endregion
@@ -159,9 +167,8 @@ namespace QuavoFen.ViewModels
 
         private void LoadMore()
         {
-            // The index is advanced before the request, so the next call asks for the following
+            // The index was advanced when the last page arrived, so this call asks for the following
             // page.
-            PageIndex = PageIndex + 1;
             LoadReviews();
         }
 
