@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Text;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -59,6 +61,12 @@ namespace QuavoFen.Tests
             screen = app.Tap("Quitar");
             Assert.Contains("button: Añadir Favoritos", screen);
             Assert.Empty(app.Get<JArray>("cliente/favoritos/cli-diego"));
+
+            app.Tap("Añadir Favoritos");
+            var remove = new StringContent("{\"IdCliente\":\"cli-diego\",\"IdEmpresa\":\"emp-la-casona\",\"Action\":\"remove\"}", Encoding.UTF8, "application/json");
+            new HttpClient().PostAsync(app.Api + "api/restaurant/addfavorite", remove).Wait();
+            Assert.Contains("parece que hay un error", app.Tap("Quitar"));
+            Assert.Contains("button: Quitar", app.Phone.Do("Aceptar"));
         }
 
         [Fact]
@@ -161,6 +169,9 @@ namespace QuavoFen.Tests
             string screen = app.Tap("Promociones");
             Assert.Contains("2x1 en margaritas", screen);
             Assert.DoesNotContain("Cumpleañero gratis", screen);
+            app.StopApi();
+            Assert.DoesNotContain("Cumpleañero gratis", app.Tap("Ver más promociones"));
+            app.RestartApi();
             Assert.Contains("Cumpleañero gratis", app.Tap("Ver más promociones"));
 
             app.Tap("Cumpleañero gratis");
@@ -179,6 +190,8 @@ namespace QuavoFen.Tests
             app.Tap("La Casona de Coyoacán");
             app.Tap("Promociones");
 
+            app.Tap("15% en pozole");
+            Assert.DoesNotContain("-- action sheet:", app.Phone.Do("back"));
             app.Tap("15% en pozole");
             app.Phone.Do("Utilizar Cupón");
             Assert.Contains("¡Cupón utilizado correctamente!", app.Phone.Do("Sí, usar cupón"));

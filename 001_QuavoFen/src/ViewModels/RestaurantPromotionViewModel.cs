@@ -65,7 +65,7 @@ namespace QuavoFen.ViewModels
             {
                 var promociones = await apiServices.Post<RestaurantPromotion>(restaurantPromotion, "/restaurant/promociones");
                 // An empty or missing first page closes this modal screen after the notice.
-                if (promociones.Promociones != null && !promociones.Promociones.Count.Equals(0))
+                if (promociones?.Promociones != null && !promociones.Promociones.Count.Equals(0))
                 {
                     foreach (Promo prom in promociones.Promociones)
                     {
@@ -113,24 +113,24 @@ namespace QuavoFen.ViewModels
         /// </summary>
         private async void LoadMorePromotions()
         {
-            // The first press sends PageIndex 0 unchanged and later presses advance it, so presses
-            // one, two and three request pages 0, 1 and 2.
-            if (vecesPresionado.Equals(0))
-            {
-                vecesPresionado++;
-            }
-            else
-            {
-                restaurantPromotion.PageIndex++;
-            }
+            // The button stays disabled while the check and the request run, so repeated taps cannot
+            // send overlapping requests.
+            IsLoadMoreEnabled = false;
             string connection = await apiServices.CheckConnection();
             if (connection.Equals("ok"))
             {
-                // The button stays disabled while the request runs, so repeated taps cannot send
-                // overlapping requests.
-                IsLoadMoreEnabled = false;
+                // The first connected press sends PageIndex 0 unchanged and later ones advance it,
+                // so presses one, two and three request pages 0, 1 and 2.
+                if (vecesPresionado.Equals(0))
+                {
+                    vecesPresionado++;
+                }
+                else
+                {
+                    restaurantPromotion.PageIndex++;
+                }
                 var promociones = await apiServices.Post<RestaurantPromotion>(restaurantPromotion, "/restaurant/promocionesextra");
-                if (promociones.Promociones != null && !promociones.Promociones.Count.Equals(0))
+                if (promociones?.Promociones != null && !promociones.Promociones.Count.Equals(0))
                 {
                     foreach (Promo prom in promociones.Promociones)
                     {
@@ -170,6 +170,10 @@ namespace QuavoFen.ViewModels
                     IsLoadMoreEnabled = false;
                 }
             }
+            else
+            {
+                IsLoadMoreEnabled = true;
+            }
 
         }
 
@@ -192,7 +196,7 @@ namespace QuavoFen.ViewModels
             // The labels compared below must match these button texts exactly.
             var action = await Application.Current.MainPage.DisplayActionSheet("¿Que deseas hacer?", "Cancelar", null, "Utilizar Cupón", "Guardar Cupón");
 
-            if (action.Equals("Utilizar Cupón"))
+            if (action == "Utilizar Cupón")
             {
                 var session = await Application.Current.MainPage.DisplayAlert("Utilizar cupón", "¿Quieres utilizar este cupón ahora?, muestra este mensaje a tu mesero para hacer valida la promocion", "Sí, usar cupón", "No");
                 if (session)
@@ -221,7 +225,7 @@ namespace QuavoFen.ViewModels
                 }
             }
 
-            if (action.Equals("Guardar Cupón"))
+            if (action == "Guardar Cupón")
             {
                 string connection = await apiServices.CheckConnection();
                 if (connection.Equals("ok"))
@@ -243,7 +247,7 @@ namespace QuavoFen.ViewModels
                 }
             }
 
-            if (action.Equals("Cancelar"))
+            if (action == "Cancelar")
             {
                 return;
             }

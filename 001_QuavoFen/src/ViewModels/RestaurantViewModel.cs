@@ -301,6 +301,12 @@ namespace QuavoFen.ViewModels
             if (connection.Equals("ok"))
             {
                 Restaurant restaurant = await apiServices.Get<Restaurant>(string.Format("/restaurant/{0}", idEmpresa));
+                // A profile that does not arrive closes the page, as no connection does.
+                if (restaurant == null)
+                {
+                    await pageService.PopAsync();
+                    return;
+                }
                 // The whole Restaurant is kept because the suggestion and question commands hand
                 // it to their view model.
                 restaurante = restaurant;
@@ -494,16 +500,20 @@ namespace QuavoFen.ViewModels
                 var calificacionRespuesta = await apiServices.Get<CalificacionRespuesta>($"/restaurant/getGeneralRanking/{idEmpresa}");
 
                 // The server sends percentages. Dividing by 100 gives a fraction from 0 to 1, so
-                // 45 becomes 0.45. The raw numbers are also kept as text for the labels.
-                Verde = Convert.ToDouble(calificacionRespuesta.Verde) / 100;
-                Amarillo = Convert.ToDouble(calificacionRespuesta.Amarillo) / 100;
-                Naranja = Convert.ToDouble(calificacionRespuesta.Naranja) / 100;
-                Rojo = Convert.ToDouble(calificacionRespuesta.Rojo) / 100;
+                // 45 becomes 0.45. The raw numbers are also kept as text for the labels. A missing
+                // answer leaves the colour ratings empty.
+                if (calificacionRespuesta != null)
+                {
+                    Verde = Convert.ToDouble(calificacionRespuesta.Verde) / 100;
+                    Amarillo = Convert.ToDouble(calificacionRespuesta.Amarillo) / 100;
+                    Naranja = Convert.ToDouble(calificacionRespuesta.Naranja) / 100;
+                    Rojo = Convert.ToDouble(calificacionRespuesta.Rojo) / 100;
 
-                CalifVerde = calificacionRespuesta.Verde.ToString();
-                CalifAmarillo = calificacionRespuesta.Amarillo.ToString();
-                CalifNaranja = calificacionRespuesta.Naranja.ToString();
-                CalifRojo = calificacionRespuesta.Rojo.ToString();
+                    CalifVerde = calificacionRespuesta.Verde.ToString();
+                    CalifAmarillo = calificacionRespuesta.Amarillo.ToString();
+                    CalifNaranja = calificacionRespuesta.Naranja.ToString();
+                    CalifRojo = calificacionRespuesta.Rojo.ToString();
+                }
 
                 // This request passes a full URL built from ApiURL with the "api/" prefix, while
                 // the Get calls above pass relative paths.
@@ -694,6 +704,15 @@ namespace QuavoFen.ViewModels
                         }
 
                     }
+                }
+                // A request that failed or was refused leaves the spinner running: the heart and
+                // its label go back to the local state, so the user can try again.
+                if (IsHeartRunning)
+                {
+                    IsHeartRunning = false;
+                    IsHeartVisible = clienteRestaurant.IsTrue;
+                    FavoriteName = clienteRestaurant.IsTrue ? "Quitar" : "Añadir Favoritos";
+                    await pageService.ShowDialogMessage("error", "parece que hay un error");
                 }
             }
         }

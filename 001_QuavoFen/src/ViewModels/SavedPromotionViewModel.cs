@@ -54,8 +54,9 @@ namespace QuavoFen.ViewModels
             {
                 IsRunning = true;
                 var promociones = await apiServices.Post<RestaurantPromotion>(restaurantPromotion, "restaurant/promocionesCliente");
-                // A null list and an empty list both end with the spinner off and IsVisible set.
-                if (promociones.Promociones != null)
+                // A null reply or list and an empty list all end with the spinner off and IsVisible
+                // set.
+                if (promociones?.Promociones != null)
                 {
                     if (promociones.Promociones.Count != 0)
                     {
