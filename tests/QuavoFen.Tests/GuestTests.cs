@@ -128,6 +128,23 @@ namespace QuavoFen.Tests
         }
 
         [Fact]
+        public void CategoryAndSearchWithoutTheServerStopAndSaySo()
+        {
+            using var app = AppHarness.Start();
+            app.StopApi();
+
+            string screen = app.Tap("button: Mexicana", 1);
+            Assert.Contains("-- alert: Error --", screen);
+            Assert.DoesNotContain("activity indicator: running", app.Phone.Do("Aceptar"));
+            app.Phone.Do("back");
+            app.Tap("Buscar Restaurant", 1);
+            app.Type("Restaurant o recommender", "casona");
+            app.Phone.Wait(1);
+            Assert.Contains("-- alert: Error --", app.Phone.Screen);
+            Assert.DoesNotContain("activity indicator: running", app.Phone.Do("Aceptar"));
+        }
+
+        [Fact]
         public void SignInOpensTheHomeAndIsSaved()
         {
             using var app = AppHarness.Start();

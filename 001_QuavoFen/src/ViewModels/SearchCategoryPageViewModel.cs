@@ -117,6 +117,11 @@ namespace QuavoFen.ViewModels
 
 
             }
+            else
+            {
+                IsRefreshing = false;
+                await pageServices.ShowDialogMessage("Error", connection);
+            }
         }
 
         public ICommand RestaurantCommand

@@ -143,6 +143,11 @@ namespace QuavoFen.ViewModels
                         IsSearchVisible = true;
                     }
                 }
+                else
+                {
+                    IsRunning = false;
+                    await pageServices.ShowDialogMessage("Error", connection);
+                }
             }
         }
         public ICommand BackCommand => new RelayCommand(BackPage);
