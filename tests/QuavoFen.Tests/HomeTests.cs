@@ -6,6 +6,7 @@ using Newtonsoft.Json.Linq;
 using QuavoFen.Views;
 using Xamarin.Forms;
 using Xunit;
+using ZXing.Net.Mobile.Forms;
 
 namespace QuavoFen.Tests
 {
@@ -48,6 +49,33 @@ namespace QuavoFen.Tests
             Assert.Equal("== Mexicana ==", TitleOf(app.Tap("button: Mexicana", 1)));
             app.Phone.Do("back");
             Assert.Equal("== Carla Gómez ==", TitleOf(app.Tap("img/carla.jpg", 1)));
+        }
+
+        [Fact]
+        public void HomeKeepsItsSummaryWhenTheServerIsGoneOnReturn()
+        {
+            using var app = AppHarness.Start(Ana);
+            app.Tap("Mis reviews", 1);
+            app.StopApi();
+            app.Phone.Do("back");
+            app.Phone.Wait(1);
+
+            Assert.Contains("Ana Martínez este es tu resumen", app.Phone.Screen);
+        }
+
+        [Fact]
+        public void CameraShowsACodeReadTwiceOnce()
+        {
+            using var app = AppHarness.Start(Ana);
+            app.Tap("button: Cámara", 1);
+            var scanner = (ZXingScannerPage)((NavigationPage)Application.Current.MainPage).CurrentPage;
+            scanner.RaiseScanResult(new ZXing.Result("emp-la-casona", null, null, ZXing.BarcodeFormat.QR_CODE));
+            scanner.RaiseScanResult(new ZXing.Result("emp-la-casona", null, null, ZXing.BarcodeFormat.QR_CODE));
+
+            Assert.Contains("-- alert: Scanned Barcode --", app.Phone.Do("show"));
+            string screen = app.Phone.Do("OK");
+            Assert.DoesNotContain("-- alert:", screen);
+            Assert.Contains("Ana Martínez este es tu resumen", screen);
         }
 
         [Fact]
@@ -219,6 +247,19 @@ namespace QuavoFen.Tests
             Assert.Contains("Tacos Don Pepe", screen);
             Assert.Contains("Av. Juárez 10, Centro", screen);
             Assert.Single(app.Get<JArray>("restaurant/searchByName/Pepe"));
+        }
+
+        [Fact]
+        public void RegisterRestaurantWithoutTheServerIsRefused()
+        {
+            using var app = AppHarness.Start(Ana);
+            app.StopApi();
+            app.Tap("Registrar un restaurante", 1);
+            app.Type("Nombre del restaurant", "Tacos Don Pepe");
+            app.Tap("Continuar", 1);
+            app.Type("Dirección", "Av. Juárez 10, Centro");
+
+            Assert.Contains("No pudimos registrar este restaurant", app.Tap("button: Registrar", 1));
         }
     }
 }

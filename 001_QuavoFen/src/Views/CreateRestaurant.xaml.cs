@@ -63,15 +63,17 @@ namespace QuavoFen.Views
 
             }, null);
 
-            // Pickers stay empty when the connection check fails, which leaves SelectedIndex at -1
-            // for the submit handler.
+            // Pickers stay empty when the connection check fails, which leaves SelectedIndex at -1;
+            // the submit handler then refuses the form.
             string connection = await apiServices.CheckConnection();
 
             if (connection.Equals("ok")) {
                 var categories = await apiServices.GetList<TipoCocina>(url.GetApiURL() + "api/restaurant/categoriaRest");
 
                 // FoodType and the index list get separate copies of each item; the picker shows
-                // the original server list.
+                // the original server list. Each appearance refills them from the start.
+                FoodType.Clear();
+                tipoCocinaIndexSelected.Clear();
                 foreach (TipoCocina item in categories) {
                     FoodType.Add(new TipoCocina
                     {
@@ -93,6 +95,8 @@ namespace QuavoFen.Views
 
                 var giroEmpresa = await apiServices.GetList<GiroEmpresaM>(url.GetApiURL() + "api/general/getGiroRest");
 
+                CompanyType.Clear();
+                tipoCompanyIndexSelected.Clear();
                 foreach (GiroEmpresaM item in giroEmpresa) {
                     CompanyType.Add(new GiroEmpresaM {
                         IdGiroEmpresa = item.IdGiroEmpresa,
@@ -156,6 +160,12 @@ namespace QuavoFen.Views
                 return;
             }
 
+            if (pickerCocina.SelectedIndex < 0 || pickerGiro.SelectedIndex < 0)
+            {
+                await pageServices.ShowDialogMessage("Lo sentimos", "No pudimos registrar este restaurant");
+                return;
+            }
+
             // Inputs are locked for the duration of the post so the restaurant cannot be submitted
             // twice.
             RegistrarRest.IsEnabled = false;
@@ -165,8 +175,8 @@ namespace QuavoFen.Views
             direccionRestaurant.IsEnabled = false;
 
             // The picker's ItemsSource is the server list itself, while these parallel copies were
-            // filled in the same order, so SelectedIndex maps to the same entry; a SelectedIndex
-            // of -1 (empty category list) would throw here.
+            // filled in the same order, so SelectedIndex maps to the same entry; empty pickers were
+            // refused above.
             var idTipoCocina = tipoCocinaIndexSelected[pickerCocina.SelectedIndex].IdTipoCocina;
             var idGiroEmpresa = tipoCompanyIndexSelected[pickerGiro.SelectedIndex].IdGiroEmpresa;
 

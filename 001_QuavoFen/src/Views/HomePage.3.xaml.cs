@@ -15,6 +15,8 @@ namespace QuavoFen.Views {
             // The handler is attached after the push completes; a result raised earlier would not
             // be observed.
             x.OnScanResult += ( result ) => {
+                // Reading stops at the first code, so one scan closes the scanner once.
+                x.IsScanning = false;
                 // Scan results may arrive off the UI thread, so navigation and the alert are
                 // marshalled to the main thread.
                 Device.BeginInvokeOnMainThread( async ( ) => {

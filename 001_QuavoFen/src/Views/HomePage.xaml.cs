@@ -254,10 +254,14 @@ namespace QuavoFen.Views
         {
             ApiServices apiServices = new ApiServices();
             var recomendador = await apiServices.Login(Settings.StoreUserEmail, Settings.StoreUserPassword);
-            NameUserReload.Text = $"{recomendador.Nombre} este es tu resumen";
-            ProfilePicReload.Source = recomendador.FotoPerfil;
-            TotalOpinionsReload.Text = recomendador.TotalOpinions;
-            TotalFotosReload.Text = recomendador.TotalFotos;
+            // A failed or refused sign-in keeps the summary already shown.
+            if (recomendador != null)
+            {
+                NameUserReload.Text = $"{recomendador.Nombre} este es tu resumen";
+                ProfilePicReload.Source = recomendador.FotoPerfil;
+                TotalOpinionsReload.Text = recomendador.TotalOpinions;
+                TotalFotosReload.Text = recomendador.TotalFotos;
+            }
         }
 
         protected override void OnDisappearing()

@@ -152,13 +152,15 @@ namespace QuavoFen.Views
                         Settings.StoreUserEmail.ToString(),
                         Settings.StoreUserPassword.ToString());
 
-                // For recommenders both outcomes open the landing screen, so a successful retry
-                // does not reach HomePage.
+                // A successful retry opens HomePage as the first sign-in does; a failed one opens the
+                // landing screen.
                 if (recommender != null)
                 {
+                    Recommender recommenderFollowers = await apiServices.Get<Recommender>($"/clienteExterno/getRecommender/{recommender.IdCliente}");
+                    recommender.TotalFollowing = recommenderFollowers.TotalFollowing;
                     var mainViewModel = MainViewModel.GetInstance();
-                    mainViewModel.Landing = new LandingViewModel();
-                    App.Current.MainPage = new NavigationPage(new LandingPage());
+                    mainViewModel.Home = new HomeViewModel(recommender);
+                    App.Current.MainPage = new NavigationPage(new HomePage());
                 }
                 else
                 {
