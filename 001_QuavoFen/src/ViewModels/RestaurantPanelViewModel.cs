@@ -219,7 +219,7 @@ namespace QuavoFen.ViewModels
                         {
                             // The checks run in sequence, so a later, lower band wins. Example:
                             // 1.5 passes "< 4" then "< 2" and ends red; 4.8 stays green.
-                            if(item.Average >4.5)
+                            if(item.Average >= 4)
                             {
                                 color = "#77d065";
                             }
@@ -349,6 +349,7 @@ namespace QuavoFen.ViewModels
                 {
 
                     IsRefreshing = false;
+                    IsEnabled = true;
                     Console.WriteLine("excepcion: " + excp.ToString());
                 }
             }
@@ -594,7 +595,7 @@ namespace QuavoFen.ViewModels
                         entries.Clear();
                         foreach (var item in graficaRankin)
                         {
-                            if (item.Average > 4.5)
+                            if (item.Average >= 4)
                             {
                                 color = "#77d065";
                             }
@@ -710,6 +711,7 @@ namespace QuavoFen.ViewModels
                 {
 
                     IsRefreshing = false;
+                    IsEnabled = true;
                     Console.WriteLine("excepcion: " + excp.ToString());
                 }
             }
