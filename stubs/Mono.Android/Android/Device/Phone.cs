@@ -60,9 +60,9 @@ namespace Android.Device
 
         /// <summary>
         /// Runs one command line, or answers the open alert, action sheet or prompt (back dismisses an
-        /// alert or action sheet); pumps until
-        /// settled and returns the screen. A command that does not fit the screen throws
-        /// ArgumentException; an exception the app does not catch comes out as it is.
+        /// alert or action sheet); pumps until settled and returns the screen. A command that does
+        /// not fit the screen throws ArgumentException; an exception the app does not catch comes
+        /// out as it is.
         /// </summary>
         public string Do(string command)
         {
