@@ -21,12 +21,12 @@ namespace QuavoFen.Helper
         public async void RedirectNavigation(Notificacion notificacion)
         {
             int tipoNoti = notificacion.TipoNotificacion;
-            // The mark-viewed call runs only when Vista is already true, and its result is
-            // ignored.
+            // Vista true marks a notification not yet seen (HomePage highlights it and shows the
+            // exclamation icon), so only those are marked as viewed; the result is ignored.
             if (notificacion.Vista)
             {
-                // Awaited, so navigation waits for this request; a failure here stops the
-                // redirect.
+                // Awaited, so navigation waits for this request; a failed request gives false
+                // and the redirect goes on.
                 bool IsViewed = await apiServices.Get<bool>(string.Format("/notificacion/Vista/{0}", notificacion.IdNotificacion));
             }
 

@@ -678,8 +678,7 @@ namespace QuavoFen.ViewModels
             }
             catch (Exception ex)
             {
-                
-                ex.ToString();
+                System.Console.WriteLine("error scanner " + ex.ToString());
             }
         }
 

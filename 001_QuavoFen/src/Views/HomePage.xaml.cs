@@ -89,6 +89,7 @@ namespace QuavoFen.Views
                     else
                     {
                         NoNotification.IsVisible = true;
+                        Notificaciones.Clear();
                     }
 
                     // True when the server list holds an id that the shown list lacks. Removals
@@ -313,8 +314,8 @@ namespace QuavoFen.Views
                 {
                     ObservableCollection<Notificacion> notificaciones = await apiServices.GetList<Notificacion>($"{url.GetApiURL()}api/notificacion/ByRecommender/{Settings.StoreUserId}");
 
-                    // The list is cleared only when the server sent items, so an empty reply adds
-                    // nothing and leaves earlier items in place.
+                    // The list is cleared here when the server sent items; an empty reply clears it
+                    // below, where the no-notification message is shown.
                     if (notificaciones.Count > 0)
                     {
                         Notificaciones.Clear();
@@ -356,6 +357,7 @@ namespace QuavoFen.Views
                     else
                     {
                         NoNotification.IsVisible = true;
+                        Notificaciones.Clear();
                         MostrarIconoNotificacion(false);
                     }
                     isRunningHistory.IsRunning = false;
