@@ -314,13 +314,10 @@ namespace QuavoFen.Views
                 {
                     ObservableCollection<Notificacion> notificaciones = await apiServices.GetList<Notificacion>($"{url.GetApiURL()}api/notificacion/ByRecommender/{Settings.StoreUserId}");
 
-                    // The list is cleared here when the server sent items; an empty reply clears it
-                    // below, where the no-notification message is shown.
-                    if (notificaciones.Count > 0)
-                    {
-                        Notificaciones.Clear();
-                        ListHistory.FlowItemsSource = Notificaciones;
-                    }
+                    // The list is refilled from the reply, so an empty reply leaves it empty under
+                    // the no-notification message.
+                    Notificaciones.Clear();
+                    ListHistory.FlowItemsSource = Notificaciones;
 
                     foreach (var item in notificaciones)
                     {
@@ -357,7 +354,6 @@ namespace QuavoFen.Views
                     else
                     {
                         NoNotification.IsVisible = true;
-                        Notificaciones.Clear();
                         MostrarIconoNotificacion(false);
                     }
                     isRunningHistory.IsRunning = false;
