@@ -12,8 +12,8 @@ namespace QuavoFen.Views
 
         public LandingPage()
         {
-            // Builds the page (LandingPage.2), which wires both click handlers, so it must run
-            // before any named element is used.
+            // Builds the page (LandingPage.InitializeComponent.cs), which wires both click
+            // handlers, so it must run before any named element is used.
             InitializeComponent();
         }
 
