@@ -9,14 +9,14 @@ namespace QuavoFen.Views {
     public partial class HomePage : TabbedPage {
 
         private async void Camara_Clicked(object sender,EventArgs e) {
-            var x = new ZXingScannerPage();
-            await Navigation.PushAsync( x );
+            var scanPage = new ZXingScannerPage();
+            await Navigation.PushAsync( scanPage );
 
             // The handler is attached after the push completes; a result raised earlier would not
             // be observed.
-            x.OnScanResult += ( result ) => {
+            scanPage.OnScanResult += ( result ) => {
                 // Reading stops at the first code, so one scan closes the scanner once.
-                x.IsScanning = false;
+                scanPage.IsScanning = false;
                 // Scan results may arrive off the UI thread, so navigation and the alert are
                 // marshalled to the main thread.
                 Device.BeginInvokeOnMainThread( async ( ) => {
@@ -63,7 +63,7 @@ namespace QuavoFen.Views {
                 rankingLabel.SetBinding( Label.TextProperty, "Ranking", stringFormat: "{0} / 5" );
                 rankingLayout.Children.Add( rankingLabel );
                 var star = new Image {
-                    Source = (ImageSource)( (IMarkupExtension)new EmbeddedImage { ResourceId = "QuavoFen.Images.star.png" } ).ProvideValue( null ),
+                    Source = (ImageSource)new EmbeddedImage { ResourceId = "QuavoFen.Images.star.png" }.ProvideValue( null ),
                     HeightRequest = 20,
                     WidthRequest = 20
                 };
