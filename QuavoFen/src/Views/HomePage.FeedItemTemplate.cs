@@ -29,7 +29,7 @@ namespace QuavoFen.Views
             itemTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, "IdEmpresa");
             itemGrid.GestureRecognizers.Add(itemTap);
 
-            var profilePicReload = new CircleImage
+            var profilePic = new CircleImage
             {
                 BorderColor = (Color)App.Current.Resources["accentGrayColor"],
                 HeightRequest = 70,
@@ -38,17 +38,17 @@ namespace QuavoFen.Views
                 HorizontalOptions = LayoutOptions.Center,
                 Aspect = Aspect.AspectFill
             };
-            profilePicReload.SetBinding(Image.SourceProperty, "FotoCliente");
-            Grid.SetColumn(profilePicReload, 0);
-            Grid.SetRow(profilePicReload, 0);
+            profilePic.SetBinding(Image.SourceProperty, "FotoCliente");
+            Grid.SetColumn(profilePic, 0);
+            Grid.SetRow(profilePic, 0);
 
             var recommenderTap = new TapGestureRecognizer();
             // This tap sits on the photo inside the item grid, which has its own tap; the photo
             // opens the reviewer and the rest of the entry opens the restaurant.
             recommenderTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.RecommenderCommand", source: SeguidosList));
             recommenderTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, "IdCliente");
-            profilePicReload.GestureRecognizers.Add(recommenderTap);
-            itemGrid.Children.Add(profilePicReload);
+            profilePic.GestureRecognizers.Add(recommenderTap);
+            itemGrid.Children.Add(profilePic);
 
             var nameLabel = new Label
             {
