@@ -31,7 +31,7 @@ namespace QuavoFen.Views
 
                 var restaurantLabel = new Label {
                     FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
-                    FontAttributes = (FontAttributes)new FontAttributesConverter().ConvertFromInvariantString("Bold"),
+                    FontAttributes = FontAttributes.Bold,
                     TextColor = (Color)(Application.Current.Resources["colorTitle"]),
                     HorizontalOptions = LayoutOptions.CenterAndExpand,
                     Margin = new Thickness(5, 5, 5, 5),
@@ -41,7 +41,7 @@ namespace QuavoFen.Views
                 var titleLabel = new Label {
                     FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
                     TextColor = (Color)(Application.Current.Resources["primaryColor"]),
-                    HorizontalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Center"),
+                    HorizontalTextAlignment = TextAlignment.Center,
                 };
                 titleLabel.SetBinding(Label.TextProperty, "TituloComentario");
 
@@ -50,7 +50,7 @@ namespace QuavoFen.Views
                 var starTemplate = new StarTemplate();
                 // Five columns lay out one rating row; a StarsRanking with more than five items
                 // wraps onto additional rows.
-                FlowListView _tags2 = new FlowListView {
+                FlowListView starsList = new FlowListView {
                     StyleId = @"StarsList",
                     SeparatorVisibility = SeparatorVisibility.Default,
                     HasUnevenRows = true,
@@ -59,14 +59,14 @@ namespace QuavoFen.Views
                     VerticalOptions = LayoutOptions.FillAndExpand,
                     FlowColumnTemplate = new DataTemplate(starTemplate.LoadDataTemplate),
                 };
-                _tags2.SetBinding(FlowListView.FlowItemTappedCommandProperty, "ItemTappedCommand");
-                _tags2.SetBinding(FlowListView.FlowLastTappedItemProperty, "LastTappedItem");
+                starsList.SetBinding(FlowListView.FlowItemTappedCommandProperty, "ItemTappedCommand");
+                starsList.SetBinding(FlowListView.FlowLastTappedItemProperty, "LastTappedItem");
                 // Bindings here resolve against the review item, so StarsRanking,
                 // ItemTappedCommand and LastTappedItem must be properties of each review, not of
                 // the page.
-                _tags2.SetBinding(FlowListView.FlowItemsSourceProperty, "StarsRanking");
+                starsList.SetBinding(FlowListView.FlowItemsSourceProperty, "StarsRanking");
                 // No row is set, so the star list sits in row 0, the 10-unit row.
-                Grid.SetColumn(_tags2, 1);
+                Grid.SetColumn(starsList, 1);
 
                 var dateLabel = new Label {
                     FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label)),
@@ -81,19 +81,19 @@ namespace QuavoFen.Views
                 // in the middle third; rows are fixed at 10 and 15 units regardless of content.
                 var starsGrid = new Grid {
                     ColumnDefinitions = {
-                        new ColumnDefinition { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("*") },
-                        new ColumnDefinition { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("*") },
-                        new ColumnDefinition { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("*") },
+                        new ColumnDefinition { Width = GridLength.Star },
+                        new ColumnDefinition { Width = GridLength.Star },
+                        new ColumnDefinition { Width = GridLength.Star },
                     },
                     RowDefinitions = {
-                        new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("10") },
-                        new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("15") },
+                        new RowDefinition { Height = new GridLength(10) },
+                        new RowDefinition { Height = new GridLength(15) },
                     },
                 };
-                starsGrid.Children.Add(_tags2);
+                starsGrid.Children.Add(starsList);
                 starsGrid.Children.Add(dateLabel);
 
-                var _stack9 = new StackLayout {
+                var headerStack = new StackLayout {
                     Children = {
                         restaurantImage,
                         restaurantLabel,
@@ -105,7 +105,7 @@ namespace QuavoFen.Views
                 var commentLabel = new Label {
                     FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
                     TextColor = Color.Black,
-                    HorizontalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Center"),
+                    HorizontalTextAlignment = TextAlignment.Center,
                 };
                 commentLabel.SetBinding(Label.TextProperty, "Comentario");
 
@@ -117,9 +117,9 @@ namespace QuavoFen.Views
                 // changes to that property do not update the image.
                 commentImage.SetBinding(Image.SourceProperty, new Binding("Foto", BindingMode.OneTime));
 
-                var _stackcommon = new StackLayout {
+                var cardStack = new StackLayout {
                     Children = {
-                        _stack9,
+                        headerStack,
                         new StackLayout {
                             Children = { commentLabel, commentImage },
                             Padding = new Thickness(5, 5, 5, 5),
@@ -131,9 +131,9 @@ namespace QuavoFen.Views
 
                 return new Grid {
                     VerticalOptions = LayoutOptions.FillAndExpand,
-                    ColumnDefinitions = { new ColumnDefinition { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("*") } },
-                    RowDefinitions = { new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("*") } },
-                    Children = { _stackcommon },
+                    ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Star } },
+                    RowDefinitions = { new RowDefinition { Height = GridLength.Star } },
+                    Children = { cardStack },
                 };
             }
         }
@@ -145,19 +145,19 @@ namespace QuavoFen.Views
         {
             internal object LoadDataTemplate()
             {
-                ColumnDefinition Col1 = new ColumnDefinition { Width = new GridLength(10, GridUnitType.Star) };
-                RowDefinition Row1 = new RowDefinition { Height = new GridLength(10, GridUnitType.Star) };
-                Image img = new Image
+                ColumnDefinition column = new ColumnDefinition { Width = new GridLength(10, GridUnitType.Star) };
+                RowDefinition row = new RowDefinition { Height = new GridLength(10, GridUnitType.Star) };
+                Image starImage = new Image
                 {
                     Source = (ImageSource)new EmbeddedImage() { ResourceId = "QuavoFen.Images.star.png" }.ProvideValue(null),
                     HorizontalOptions = LayoutOptions.CenterAndExpand,
                     Aspect = Aspect.AspectFit,
                 };
-                Grid gd = new Grid();
-                gd.ColumnDefinitions.Add(Col1);
-                gd.RowDefinitions.Add(Row1);
-                gd.Children.Add(img);
-                return gd;
+                Grid grid = new Grid();
+                grid.ColumnDefinitions.Add(column);
+                grid.RowDefinitions.Add(row);
+                grid.Children.Add(starImage);
+                return grid;
             }
         }
     }
