@@ -232,7 +232,7 @@ namespace QuavoFen.Views
                 BackgroundColor = Resource("primaryColor"),
                 TextColor = Color.White
             };
-            smsButton.Clicked += Button_Clicked;
+            smsButton.Clicked += sms_Clicked;
             contactStack.Children.Add(smsButton);
 
             var contentStack = new StackLayout { Padding = new Thickness(2) };

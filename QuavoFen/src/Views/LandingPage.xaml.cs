@@ -22,7 +22,7 @@ namespace QuavoFen.Views
             Device.OpenUri(new Uri("mailto:support@recommender.example"));
         }
 
-        private void Button_Clicked(object sender, EventArgs e)
+        private void sms_Clicked(object sender, EventArgs e)
         {
             Device.OpenUri(new Uri($"sms:{Number}"));
         }
