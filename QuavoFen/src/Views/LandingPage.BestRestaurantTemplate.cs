@@ -18,8 +18,8 @@ namespace QuavoFen.Views
                 Padding = new Thickness(10)
             };
             // A single star-sized row and column lets the card fill the whole padded cell.
-            itemGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-            itemGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
+            itemGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            itemGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
 
             var tapGesture = new TapGestureRecognizer();
             // The cell's BindingContext is the list item, so the command is taken from the list's
@@ -59,7 +59,7 @@ namespace QuavoFen.Views
 
             var starImage = new Image
             {
-                Source = (ImageSource)((IMarkupExtension)new EmbeddedImage { ResourceId = "QuavoFen.Images.star.png" }).ProvideValue(null),
+                Source = (ImageSource)new EmbeddedImage { ResourceId = "QuavoFen.Images.star.png" }.ProvideValue(null),
                 HeightRequest = 20,
                 WidthRequest = 20
             };

@@ -22,15 +22,15 @@ namespace QuavoFen.Views
         {
             Color Resource(string key) => (Color)Application.Current.Resources[key];
             ImageSource Embedded(string resourceId) =>
-                (ImageSource)((IMarkupExtension)new EmbeddedImage { ResourceId = resourceId }).ProvideValue(null);
+                (ImageSource)new EmbeddedImage { ResourceId = resourceId }.ProvideValue(null);
 
             NavigationPage.SetHasNavigationBar(this, false);
             SetBinding(BindingContextProperty, new Binding("Main", source: Application.Current.Resources["Locator"]));
 
             var header = new Grid();
-            header.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+            header.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
             header.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(8, GridUnitType.Star) });
-            header.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+            header.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
             header.RowDefinitions.Add(new RowDefinition { Height = new GridLength(100) });
             header.RowDefinitions.Add(new RowDefinition { Height = new GridLength(40) });
             header.RowDefinitions.Add(new RowDefinition { Height = new GridLength(100) });
@@ -72,8 +72,8 @@ namespace QuavoFen.Views
             header.Children.Add(searchButton);
 
             var titleGrid = new Grid();
-            titleGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-            titleGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+            titleGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            titleGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
 
             var bestTitle = new Label
             {

@@ -21,10 +21,9 @@ namespace QuavoFen.Views
                 grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(10) });
                 grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(10) });
 
-                var starImage = new EmbeddedImage { ResourceId = "QuavoFen.Images.star.png" };
                 var image = new Image
                 {
-                    Source = (ImageSource)((IMarkupExtension)starImage).ProvideValue(null),
+                    Source = (ImageSource)new EmbeddedImage { ResourceId = "QuavoFen.Images.star.png" }.ProvideValue(null),
                     HorizontalOptions = LayoutOptions.CenterAndExpand,
                     Aspect = Aspect.AspectFill
                 };
