@@ -13,7 +13,7 @@ namespace QuavoFen.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProfilePage : ContentPage
     {
-        private ContentPage ProfileName;
+        private ContentPage profilePage;
         private Label RecommenderId;
         private Label TotalOpinionsReload;
         private Label TotalFotosReload;
@@ -33,7 +33,7 @@ namespace QuavoFen.Views
         {
             var resources = Application.Current.Resources;
 
-            ProfileName = this;
+            profilePage = this;
             SetBinding(BindingContextProperty, new Binding("Main", source: resources["Locator"]));
             Title = "Recommender";
 
@@ -345,7 +345,7 @@ namespace QuavoFen.Views
         /// </summary>
         private void NombreRecommender_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            ProfileName.Title = NombreRecommender.Text;
+            profilePage.Title = NombreRecommender.Text;
         }
     }
 }
