@@ -27,7 +27,7 @@ namespace QuavoFen.ViewModels
 
         readonly string ProfileImageStorage = "HelpMeStorage";
         readonly string ProfileImageStorageChild = "ProfilePicture";
-        readonly string ProfileImageStorageChild2 = "jpg";
+        readonly string ProfileImageExtension = "jpg";
 
         Recommender recommender;
         ApiServices apiServices = new ApiServices();
@@ -135,10 +135,10 @@ namespace QuavoFen.ViewModels
                 return;
             IsRunning = true;
             Stream imageStream = file.GetStream();
-            FirebaseStorageReference FBS = new FirebaseStorage(ProfileImageStorage).Child(ProfileImageStorageChild);
-            var item = ProfileImageStorageChild + DateTime.Now.Day + DateTime.Now.Millisecond.ToString() + "." + ProfileImageStorageChild2;
+            FirebaseStorageReference profilePictures = new FirebaseStorage(ProfileImageStorage).Child(ProfileImageStorageChild);
+            var fileName = ProfileImageStorageChild + DateTime.Now.Day + DateTime.Now.Millisecond.ToString() + "." + ProfileImageExtension;
 
-            var task = FBS.Child(item)
+            var task = profilePictures.Child(fileName)
                 .PutAsync(imageStream);
             try
             {
