@@ -468,10 +468,10 @@ namespace QuavoFen.ViewModels
                 // with IsTrue set means it is.
                 clienteRestaurant.Action = "verify";
 
-                ClienteRestaurant cr = await apiServices.Post<ClienteRestaurant>(clienteRestaurant, $"/restaurant/addfavorite");
-                if (cr != null)
+                ClienteRestaurant verificacion = await apiServices.Post<ClienteRestaurant>(clienteRestaurant, $"/restaurant/addfavorite");
+                if (verificacion != null)
                 {
-                    if (cr.IsTrue)
+                    if (verificacion.IsTrue)
                     {
                         IsHeartVisible = true;
 
@@ -685,10 +685,10 @@ namespace QuavoFen.ViewModels
                 {
                     clienteRestaurant.Action = "add";
 
-                    ClienteRestaurant quitarFavoritos = await apiServices.Post<ClienteRestaurant>(clienteRestaurant, $"/restaurant/addfavorite");
-                    if (quitarFavoritos != null)
+                    ClienteRestaurant agregarFavoritos = await apiServices.Post<ClienteRestaurant>(clienteRestaurant, $"/restaurant/addfavorite");
+                    if (agregarFavoritos != null)
                     {
-                        if (quitarFavoritos.IsTrue)
+                        if (agregarFavoritos.IsTrue)
                         {
                             IsHeartRunning = false;
                             IsHeartVisible = true;
