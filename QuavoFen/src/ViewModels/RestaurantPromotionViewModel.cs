@@ -198,8 +198,8 @@ namespace QuavoFen.ViewModels
 
             if (action == "Utilizar Cupón")
             {
-                var session = await Application.Current.MainPage.DisplayAlert("Utilizar cupón", "¿Quieres utilizar este cupón ahora?, muestra este mensaje a tu mesero para hacer valida la promocion", "Sí, usar cupón", "No");
-                if (session)
+                var usarAhora = await Application.Current.MainPage.DisplayAlert("Utilizar cupón", "¿Quieres utilizar este cupón ahora?, muestra este mensaje a tu mesero para hacer valida la promocion", "Sí, usar cupón", "No");
+                if (usarAhora)
                 {
                     string connection = await apiServices.CheckConnection();
                     if (connection.Equals("ok"))

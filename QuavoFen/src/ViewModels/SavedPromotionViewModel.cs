@@ -108,8 +108,8 @@ namespace QuavoFen.ViewModels
         private async void UsePromotion(Promo promotion)
         {
             // Declining returns before any connection check or server call.
-            bool session = await Application.Current.MainPage.DisplayAlert("Utilizar cupón", "¿Quieres utilizar este cupón ahora?, muestra este mensaje a tu mesero para hacer valida la promocion", "Sí, usar cupón", "No");
-            if (session)
+            bool usarAhora = await Application.Current.MainPage.DisplayAlert("Utilizar cupón", "¿Quieres utilizar este cupón ahora?, muestra este mensaje a tu mesero para hacer valida la promocion", "Sí, usar cupón", "No");
+            if (usarAhora)
             {
                 string connection = await apiServices.CheckConnection();
                 if (connection.Equals("ok"))
