@@ -78,13 +78,13 @@ namespace QuavoFen.ViewModels
             string connection = await apiServices.CheckConnection();
             if (connection.Equals("ok"))
             {
-                var restaurant = await apiServices.GetList<Restaurant>(string.Format(url.GetApiURL()+ "api/restaurant/getByCategory/{0}", tipoCocina.IdTipoCocina));
+                var restaurants = await apiServices.GetList<Restaurant>(string.Format(url.GetApiURL()+ "api/restaurant/getByCategory/{0}", tipoCocina.IdTipoCocina));
 
                 // A null result closes the page instead of showing the empty state. An empty but
                 // non-null result shows the empty state.
-                if (restaurant != null)
+                if (restaurants != null)
                 {
-                    foreach (var item in restaurant)
+                    foreach (var item in restaurants)
                     {
                         // Only these six fields are copied into the list.
                         Restaurants.Add(new Restaurant

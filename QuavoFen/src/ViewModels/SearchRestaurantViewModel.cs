@@ -47,24 +47,24 @@ namespace QuavoFen.ViewModels
             IsEnabled = true;
         }
         public ICommand RestaurantCommand => new RelayCommand<string>(RestaurantSelected);
-        private async void RestaurantSelected(string idEmpresa)
+        private async void RestaurantSelected(string idYTipo)
         {
             // Cleared while the chosen page is pushed and set back once the push finishes.
             IsEnabled = false;
             // The parameter has the "id,flag" form built by SearchingRestaurant: "42,1" opens a
             // restaurant, "42,0" a recommender profile. A value without a comma throws here.
-            var cadena = idEmpresa.Split(',');
-            if (cadena[1] == "1")
+            var partes = idYTipo.Split(',');
+            if (partes[1] == "1")
             {
                 // The new view model is set on the shared MainViewModel before the page is pushed.
                 MainViewModel mainViewModel = MainViewModel.GetInstance();
-                mainViewModel.Restaurant = new RestaurantViewModel(cadena[0]);
+                mainViewModel.Restaurant = new RestaurantViewModel(partes[0]);
                 await pageServices.PushAsync(new RestaurantPage());
             }
             else
             {
                 MainViewModel mainViewModel = MainViewModel.GetInstance();
-                mainViewModel.Profile = new ProfilePageViewModel(cadena[0]);
+                mainViewModel.Profile = new ProfilePageViewModel(partes[0]);
                 await pageServices.PushAsync(new ProfilePage());
             }
             IsEnabled = true;
