@@ -33,7 +33,7 @@ namespace QuavoFen.ViewModels
         public ObservableCollection<Notificacion> Notificaciones { get; set; } = new ObservableCollection<Notificacion>();
         public Boolean IsNoNotificationVisible { get => _isNoNotificationVisible; set => SetValue(ref _isNoNotificationVisible, value); }
         public int HeighSucursal { get => _heighSucursal; set => SetValue(ref _heighSucursal, value); }
-        public Boolean SucTime;
+        public Boolean SucursalesCargadas;
         public Boolean IsCommentEnabled { get => _isCommentEnabled; set => SetValue(ref _isCommentEnabled, value); }
 
 
@@ -89,7 +89,7 @@ namespace QuavoFen.ViewModels
         public RestaurantPanelViewModel(Restaurant restaurant)
         {
             pagina = 0;
-            // StoreUserId keeps the main business id for the whole session; Local and
+            // StoreUserId keeps the main business id for the whole session; CambiarSucursal and
             // VolverSucursal compare against it to tell the main business from a branch.
             Settings.StoreUserId = restaurant.IdEmpresa;
             Settings.StoreProvSucursalId = restaurant.IdEmpresa;
@@ -137,14 +137,14 @@ namespace QuavoFen.ViewModels
 
         ApiURL url = new ApiURL();
         /// <summary>
-        /// Topic ids for push subscription. It is filled once per view model because SucTime stops
-        /// the branch section from running again.
+        /// Topic ids for push subscription. It is filled once per view model because
+        /// SucursalesCargadas stops the branch section from running again.
         /// </summary>
         List<string> empresasSuscribir = new List<string>();
         /// <summary>
         /// Loads the branch list and subscriptions on the first successful pass only, then always
-        /// reloads both charts for the current IdSucursal. It is called again by Local when
-        /// switching branch.
+        /// reloads both charts for the current IdSucursal. It is called again by CambiarSucursal
+        /// when switching branch.
         /// </summary>
         private async void LoadSucursales()
         {
@@ -161,7 +161,7 @@ namespace QuavoFen.ViewModels
                     IsEnabled = false;
                     // Switching branch reloads through this method, so this guard keeps branches
                     // from being added twice and topics from being subscribed again.
-                    if (!SucTime) {
+                    if (!SucursalesCargadas) {
 
 
                         ObservableCollection<Sucursal> sucursales = await apiServices.GetList<Sucursal>(string.Format(url.GetApiURL() + "api/clienteempresa/getSucursales/{0}", this.IdSucursal));
@@ -202,7 +202,7 @@ namespace QuavoFen.ViewModels
 
                             // Set only when the branch list came back non-null, so a null response
                             // lets the next load try again.
-                            SucTime = true;
+                            SucursalesCargadas = true;
                         }
                     }
                     //graficas para la parte superior de grafica de rankin review
@@ -360,14 +360,14 @@ namespace QuavoFen.ViewModels
         {
             get
             {
-                return new RelayCommand<Sucursal>(Local);
+                return new RelayCommand<Sucursal>(CambiarSucursal);
             }
         }
 
         /// <summary>
         /// Switches the panel to the tapped branch. Assumes the binding passes a non-null Sucursal.
         /// </summary>
-        private void Local (Sucursal sucursal)
+        private void CambiarSucursal (Sucursal sucursal)
         {
             // The back-to-main button appears for any branch other than the main business, even
             // when that branch is already shown.
@@ -383,8 +383,8 @@ namespace QuavoFen.ViewModels
                 this.IdSucursal = sucursal.IdSucursal;
                 // StoreProvSucursalId always follows the id whose data the panel shows.
                 Settings.StoreProvSucursalId = sucursal.IdSucursal;
-                // Because SucTime is already set, only the two charts reload; the branch list and
-                // subscriptions stay as they are.
+                // Because SucursalesCargadas is already set, only the two charts reload; the branch
+                // list and subscriptions stay as they are.
                 LoadSucursales();
             }
                 
@@ -421,9 +421,9 @@ namespace QuavoFen.ViewModels
         /// </summary>
         private async void LogOut()
         {
-            var session = await Application.Current.MainPage.DisplayAlert("Cerrar sesión", "¿Desea cerrar sesión?", "cerrar sesion", "cancelar");
+            var confirmado = await Application.Current.MainPage.DisplayAlert("Cerrar sesión", "¿Desea cerrar sesión?", "cerrar sesion", "cancelar");
 
-            if (session)
+            if (confirmado)
             {
                 var mainViewModel = MainViewModel.GetInstance();
                 // The stored email, password, type and user id are cleared.
