@@ -53,14 +53,14 @@ namespace QuavoFen.ViewModels
         ApiURL url = new ApiURL();
         public RPPreguntasRapidasViewModel()
         {
-            LoadComments();
+            LoadPreguntas();
         }
 
         /// <summary>
         /// Appends one page of questions. Show-more stays disabled while the request runs and is
         /// enabled again after a non-empty page or a failed load.
         /// </summary>
-        private async void LoadComments()
+        private async void LoadPreguntas()
         {
             string connection = await apiServices.CheckConnection();
             {
@@ -157,7 +157,7 @@ namespace QuavoFen.ViewModels
         }
 
         /// <summary>
-        /// LoadComments is not awaited, so IsRefreshing is cleared right after the load starts. The
+        /// LoadPreguntas is not awaited, so IsRefreshing is cleared right after the load starts. The
         /// load then manages the flag itself.
         /// </summary>
         private void Refresh()
@@ -167,11 +167,11 @@ namespace QuavoFen.ViewModels
             if (PreguntasRapidas != null)
             {
                 PreguntasRapidas.Clear();
-                LoadComments();
+                LoadPreguntas();
             }
             else
             {
-                LoadComments();
+                LoadPreguntas();
             }
             IsRefreshing = false;
         }
@@ -269,7 +269,7 @@ namespace QuavoFen.ViewModels
         private void ShowMore()
         {
             // The counter moved when the last page arrived, so this call requests the following page.
-            LoadComments();
+            LoadPreguntas();
         }
     }
 }
