@@ -41,8 +41,8 @@ namespace QuavoFen.ViewModels
         private async void LoadMunicipio()
         {
             
-            ObservableCollection<Municipio> municipio = await apiServices.GetList<Municipio>($"{url.GetApiURL()}api/general/getmunicipiosbyid/{Settings.StoreEstadoId}");
-            foreach (var item in municipio)
+            ObservableCollection<Municipio> municipios = await apiServices.GetList<Municipio>($"{url.GetApiURL()}api/general/getmunicipiosbyid/{Settings.StoreEstadoId}");
+            foreach (var item in municipios)
             {
                 // Items are added one by one to the existing collection so the bound list sees
                 // each addition.

@@ -79,9 +79,9 @@ namespace QuavoFen.ViewModels
                                 // Star count comes from the first character of RankingGeneral
                                 // only. For example, "4.7" gives four stars, numbered 1 to 4,
                                 // while the colour below uses the full 4.7.
-                                string ran = item.RankingGeneral.Substring(0, 1);
+                                string primerDigito = item.RankingGeneral.Substring(0, 1);
                                 List<Stars> rankingStars = new List<Stars>();
-                                for(int i = 0; i < Convert.ToInt32(ran); i++)
+                                for(int i = 0; i < Convert.ToInt32(primerDigito); i++)
                                 {
                                     Stars star = new Stars();
                                     star.star = (i + 1);

@@ -22,8 +22,8 @@ namespace QuavoFen.ViewModels
 
         private async void LoadEstado()
         {
-            var estado = await apiServices.GetList<Estado>(url.GetApiURL() + "api/general/getestados");
-            foreach (var item in estado)
+            var estados = await apiServices.GetList<Estado>(url.GetApiURL() + "api/general/getestados");
+            foreach (var item in estados)
             {
                 Estados.Add(new Estado()
                 {
