@@ -19,10 +19,10 @@ namespace QuavoFen.Views
         ApiURL url = new ApiURL();
 
         public ObservableCollection<TipoCocina> FoodType { get; set; } = new ObservableCollection<TipoCocina>();
-        public List<TipoCocina> tipoCocinaIndexSelected = new List<TipoCocina>();
+        public List<TipoCocina> tiposCocinaPorIndice = new List<TipoCocina>();
 
         public ObservableCollection<GiroEmpresaM> CompanyType { get; set; } = new ObservableCollection<GiroEmpresaM>();
-        public List<GiroEmpresaM> tipoCompanyIndexSelected = new List<GiroEmpresaM>();
+        public List<GiroEmpresaM> girosEmpresaPorIndice = new List<GiroEmpresaM>();
 
         public CreateRestaurant()
         {
@@ -73,7 +73,7 @@ namespace QuavoFen.Views
                 // FoodType and the index list get separate copies of each item; the picker shows
                 // the original server list. Each appearance refills them from the start.
                 FoodType.Clear();
-                tipoCocinaIndexSelected.Clear();
+                tiposCocinaPorIndice.Clear();
                 foreach (TipoCocina item in categories) {
                     FoodType.Add(new TipoCocina
                     {
@@ -81,7 +81,7 @@ namespace QuavoFen.Views
                         Descripcion = item.Descripcion
                     });
 
-                    tipoCocinaIndexSelected.Add(new TipoCocina
+                    tiposCocinaPorIndice.Add(new TipoCocina
                     {
                         IdTipoCocina = item.IdTipoCocina,
                         Descripcion = item.Descripcion
@@ -96,14 +96,14 @@ namespace QuavoFen.Views
                 var giroEmpresa = await apiServices.GetList<GiroEmpresaM>(url.GetApiURL() + "api/general/getGiroRest");
 
                 CompanyType.Clear();
-                tipoCompanyIndexSelected.Clear();
+                girosEmpresaPorIndice.Clear();
                 foreach (GiroEmpresaM item in giroEmpresa) {
                     CompanyType.Add(new GiroEmpresaM {
                         IdGiroEmpresa = item.IdGiroEmpresa,
                         Descripcion = item.Descripcion
                     });
 
-                    tipoCompanyIndexSelected.Add(new GiroEmpresaM
+                    girosEmpresaPorIndice.Add(new GiroEmpresaM
                     {
                         IdGiroEmpresa = item.IdGiroEmpresa,
                         Descripcion = item.Descripcion
@@ -177,8 +177,8 @@ namespace QuavoFen.Views
             // The picker's ItemsSource is the server list itself, while these parallel copies were
             // filled in the same order, so SelectedIndex maps to the same entry; empty pickers were
             // refused above.
-            var idTipoCocina = tipoCocinaIndexSelected[pickerCocina.SelectedIndex].IdTipoCocina;
-            var idGiroEmpresa = tipoCompanyIndexSelected[pickerGiro.SelectedIndex].IdGiroEmpresa;
+            var idTipoCocina = tiposCocinaPorIndice[pickerCocina.SelectedIndex].IdTipoCocina;
+            var idGiroEmpresa = girosEmpresaPorIndice[pickerGiro.SelectedIndex].IdGiroEmpresa;
 
             Console.WriteLine("idCocina: " + idTipoCocina);
             Console.WriteLine("idGiro: " + idGiroEmpresa);
