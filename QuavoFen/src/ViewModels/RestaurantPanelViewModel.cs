@@ -168,7 +168,6 @@ namespace QuavoFen.ViewModels
 
                         if (sucursales != null)
                         {
-                            int i = 0;
                             foreach (var item in sucursales)
                             {
 
@@ -210,7 +209,6 @@ namespace QuavoFen.ViewModels
 
                     if (graficaRankin != null)
                     {
-                        int i = 0;
                         string color = "#4286f4";
                         // The same entries collection is handed to the line chart below, so it is
                         // cleared and refilled in place on every load.
@@ -241,7 +239,6 @@ namespace QuavoFen.ViewModels
                                 Color = SkiaSharp.SKColor.Parse(color)
                             };
                             entries.Add(itemEntry);
-                            i++;
                         }
                         // RankingReview always holds exactly one item, the ranking chart.
                         RankingReview.Clear();
@@ -588,7 +585,6 @@ namespace QuavoFen.ViewModels
                         {
                             CalifCategories.Clear();
                         }
-                        int i = 0;
                         // The chart-building code below matches LoadSucursales; a change to
                         // colours, thresholds or scales has to be made in both.
                         string color = "#4286f4";
@@ -614,7 +610,6 @@ namespace QuavoFen.ViewModels
                                 Color = SkiaSharp.SKColor.Parse(color)
                             };
                             entries.Add(itemEntry);
-                            i++;
                         }
                         RankingReview.Clear();
                         RankingReview.Add(new RankingReview
