@@ -16,7 +16,7 @@ namespace QuavoFen.Views
 			/// the name and address, stacked top to bottom in the order children are added.
 			/// </summary>
 			internal  object LoadDataTemplate() {
-				Grid grid = new Grid(){Padding=new Thickness(10.000000, 10.000000, 10.000000, 10.000000)};
+				Grid grid = new Grid(){Padding=new Thickness(10)};
 				// A fresh name scope per card keeps names inside one card from clashing with other
 				// cards or the page.
 				NameScope.SetNameScope(grid, new NameScope());
@@ -30,47 +30,44 @@ namespace QuavoFen.Views
 				// The tapped restaurant's IdEmpresa becomes the command parameter.
 				tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, "IdEmpresa");
 				grid.GestureRecognizers.Add(tap);
-				StackLayout frame = new StackLayout(){BackgroundColor=Color.White, Padding=new Thickness(3.000000, 3.000000, 3.000000, 3.000000)};
+				StackLayout frame = new StackLayout(){BackgroundColor=Color.White, Padding=new Thickness(3)};
 				frame.SetValue(Grid.ColumnProperty, 0);
 				frame.SetValue(Grid.RowProperty, 0);
 				StackLayout card = new StackLayout(){BackgroundColor=Color.White};
 				StackLayout rankingLayout = new StackLayout(){Orientation=StackOrientation.Horizontal, HorizontalOptions=LayoutOptions.EndAndExpand};
-				Label _label2_10 = new Label();
+				Label rankingLabel = new Label();
 				// A Ranking of 4 shows as "4 / 5".
-				BindingBase _bindingbase2_15 = new Binding("Ranking", stringFormat: "{0} / 5");
-				_label2_10.SetBinding(Label.TextProperty, _bindingbase2_15);
+				rankingLabel.SetBinding(Label.TextProperty, "Ranking", stringFormat: "{0} / 5");
 				// The cast throws if FindResource returns null, so the "colorTitle" key must exist
 				// on a parent or in the application resources.
-				_label2_10.TextColor = (Color)FindResource("colorTitle");
-				_label2_10.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
-				rankingLayout.Children.Add(_label2_10);
+				rankingLabel.TextColor = (Color)FindResource("colorTitle");
+				rankingLabel.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
+				rankingLayout.Children.Add(rankingLabel);
 				Image star = new Image();
 				star.Source = (ImageSource)new EmbeddedImage(){ResourceId="QuavoFen.Images.star.png"}.ProvideValue(null);
-				star.HeightRequest = 20.000000;
-				star.WidthRequest = 20.000000;
+				star.HeightRequest = 20;
+				star.WidthRequest = 20;
 				rankingLayout.Children.Add(star);
 				card.Children.Add(rankingLayout);
 				Image photo = new Image();
 				photo.SetBinding(Image.SourceProperty, "FotoPerfil");
-				photo.HeightRequest = 100.000000;
-				photo.WidthRequest = 100.000000;
+				photo.HeightRequest = 100;
+				photo.WidthRequest = 100;
 				card.Children.Add(photo);
-				StackLayout details = new StackLayout(){HorizontalOptions=LayoutOptions.FillAndExpand, VerticalOptions=LayoutOptions.FillAndExpand, BackgroundColor=Color.White, Padding=new Thickness(2.000000, 2.000000, 2.000000, 2.000000)};
-				Label _label2_19 = new Label();
-				BindingBase _bindingbase2_20 = new Binding("NombreComercial");
-				_label2_19.SetBinding(Label.TextProperty, _bindingbase2_20);
-				_label2_19.TextColor = (Color)FindResource("primaryColor");
-				_label2_19.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
-				_label2_19.HorizontalTextAlignment = TextAlignment.Center;
-				details.Children.Add(_label2_19);
-				Label _label2_21 = new Label();
-				BindingBase _bindingbase2_22 = new Binding("Direccion");
-				_label2_21.SetBinding(Label.TextProperty, _bindingbase2_22);
-				_label2_21.TextColor = (Color)FindResource("colorDescription");
-				_label2_21.FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label));
-				_label2_21.FontAttributes = FontAttributes.Italic;
-				_label2_21.HorizontalTextAlignment = TextAlignment.Center;
-				details.Children.Add(_label2_21);
+				StackLayout details = new StackLayout(){HorizontalOptions=LayoutOptions.FillAndExpand, VerticalOptions=LayoutOptions.FillAndExpand, BackgroundColor=Color.White, Padding=new Thickness(2)};
+				Label nameLabel = new Label();
+				nameLabel.SetBinding(Label.TextProperty, "NombreComercial");
+				nameLabel.TextColor = (Color)FindResource("primaryColor");
+				nameLabel.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
+				nameLabel.HorizontalTextAlignment = TextAlignment.Center;
+				details.Children.Add(nameLabel);
+				Label addressLabel = new Label();
+				addressLabel.SetBinding(Label.TextProperty, "Direccion");
+				addressLabel.TextColor = (Color)FindResource("colorDescription");
+				addressLabel.FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label));
+				addressLabel.FontAttributes = FontAttributes.Italic;
+				addressLabel.HorizontalTextAlignment = TextAlignment.Center;
+				details.Children.Add(addressLabel);
 				card.Children.Add(details);
 				frame.Children.Add(card);
 				grid.Children.Add(frame);
