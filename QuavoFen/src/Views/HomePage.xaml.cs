@@ -38,8 +38,8 @@ namespace QuavoFen.Views
 
             ListCategories.FlowColumnTemplate = new DataTemplate(() => {
                 var grid = new Grid { Padding = 5, RowSpacing = 5, ColumnSpacing = 5 };
-                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
-                grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+                grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 
                 var button = new Button() { TextColor = Color.Black, BackgroundColor = Color.White, BorderWidth = 1,HeightRequest=50,WidthRequest=100, FontSize=Device.GetNamedSize(NamedSize.Micro,typeof(Button)),BorderColor=Color.LightGray };
                 button.SetBinding(Button.TextProperty, new Binding("Descripcion"));
@@ -380,16 +380,16 @@ namespace QuavoFen.Views
             // Expects the tap parameter to be a Notificacion; the colour change shows at once only
             // if ColorNoti raises change notification.
             var param = (e as TappedEventArgs).Parameter;
-            Notificacion noti = param as Notificacion; ;
+            Notificacion noti = param as Notificacion;
             noti.ColorNoti = "#9f9f9f";
 
-            NotiRedirect red = new NotiRedirect();
-            red.RedirectNavigation(noti);
+            NotiRedirect redirect = new NotiRedirect();
+            redirect.RedirectNavigation(noti);
         }
 
-        private void MostrarIconoNotificacion(bool noti)
+        private void MostrarIconoNotificacion(bool sinVer)
         {
-            if (noti)
+            if (sinVer)
             {
                 ContentNotifi.Icon = (FileImageSource)ImageSource.FromFile("exclamacion.png");
             }
