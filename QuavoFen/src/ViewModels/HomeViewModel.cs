@@ -619,7 +619,7 @@ namespace QuavoFen.ViewModels
                                 {
                                     Console.WriteLine(scanResult);
                                     var split = scanResult.Split('/');
-                                    scanResult = split[split.Length - 1].ToString();
+                                    scanResult = split[split.Length - 1];
                                 }
                                 // With no connection the scan result is dropped without a message.
                                 string connection = await apiServices.CheckConnection();

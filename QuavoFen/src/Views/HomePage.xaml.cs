@@ -305,10 +305,10 @@ namespace QuavoFen.Views
         private async void CargarNotificaciones()
         {
             isRunningHistory.IsRunning = true;
-            var con = await apiServices.CheckConnection();
+            var connection = await apiServices.CheckConnection();
             // When the connection check does not return "ok", only the spinner is stopped and the
             // current list stays as it is.
-            if (con.Equals("ok"))
+            if (connection.Equals("ok"))
             {
                 try
                 {
