@@ -14,7 +14,7 @@ using Xunit;
 namespace QuavoFen.Tests
 {
     /// <summary>
-    /// The guest and sign-in jobs (issue 3): start, landing, search, sign-in, new account and the
+    /// The guest and sign-in jobs: start, landing, search, sign-in, new account and the
     /// restaurants near the device.
     /// </summary>
     public class GuestTests

@@ -11,8 +11,7 @@ using ZXing.Net.Mobile.Forms;
 namespace QuavoFen.Tests
 {
     /// <summary>
-    /// The recommender home's jobs (issue 5), signed in as a seeded recommender through saved
-    /// settings.
+    /// The recommender home's jobs, signed in as a seeded recommender through saved settings.
     /// </summary>
     public class HomeTests
     {

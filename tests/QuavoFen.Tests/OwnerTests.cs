@@ -7,7 +7,7 @@ using Xunit;
 namespace QuavoFen.Tests
 {
     /// <summary>
-    /// The owner panel jobs (issue 7), signed in as the seeded owner of La Casona (premium, two
+    /// The owner panel jobs, signed in as the seeded owner of La Casona (premium, two
     /// branches) or of Café Aurora (basic plan, nothing received yet).
     /// </summary>
     public class OwnerTests

@@ -6,7 +6,7 @@ using Xunit;
 namespace QuavoFen.Tests
 {
     /// <summary>
-    /// Issue 6: a recommender's profile, following, the follower lists and editing my profile.
+    /// A recommender's profile, following, the follower lists and editing my profile.
     /// </summary>
     public class ProfileTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace QuavoFen.Tests
 {
     /// <summary>
-    /// The restaurant page's jobs (issue 4), from the landing as a guest or from the home of a
+    /// The restaurant page's jobs, from the landing as a guest or from the home of a
     /// recommender signed in through saved settings.
     /// </summary>
     public class RestaurantTests
